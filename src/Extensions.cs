@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static class Extensions
 {
-    public static void CheckExistence(this object gobj)
+    public static void CheckExistence(this object caller, object gobj)
     {
         // The parameter is a plain object, so a destroyed Unity object that is still referenced is
         // not reported.

@@ -1,0 +1,5 @@
+public enum PaceMode
+{
+	Walking,
+	Running
+}

@@ -1,0 +1,5 @@
+public enum aiState
+{
+	Idling,
+	Attacking
+}

@@ -1,0 +1,5 @@
+public enum characterHandlers
+{
+	P1,
+	bot
+}
