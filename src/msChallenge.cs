@@ -11,9 +11,34 @@ public class msChallenge : MonoBehaviour
 
 	public ChallengeSettings[] challenges;
 
+	public GameObject[] characterPrefabs;
+
+	public GameObject loadScreenPrefab;
+
 	void Awake()
 	{
 		self = this;
+		// Kept across scene loads, so the arena can ask for the next challenge and launch it.
+		DontDestroyOnLoad(gameObject);
+		globalValues.characterPrefabs = characterPrefabs;
+		LoadScreen.LoadScreenPrefab = loadScreenPrefab;
+	}
+
+	/// <summary>
+	/// Called by a challenge's button. A challenge is open when it is the first, when the one before
+	/// it has a star, or when RASettings.UnlockEveryChallenge is set.
+	/// </summary>
+	public void LaunchChallenge(int ID)
+	{
+		int index = System.Array.FindIndex(challenges, c => c.ID == ID);
+		if (index < 0 || (index > 0 && !RASettings.UnlockEveryChallenge && PlayerPrefs.GetInt("challenge_stars_" + challenges[index - 1].ID, 0) <= 0))
+		{
+			Debug.Log("Challenge " + ID + " is locked");
+			return;
+		}
+		currentSettings = challenges[index];
+		LoadScreen.Show();
+		Application.LoadLevel(currentSettings.stageName);
 	}
 
 	/// <summary>

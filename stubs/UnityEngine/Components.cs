@@ -35,7 +35,13 @@ namespace UnityEngine
 		public Material sharedMaterial
 		{
 			get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
-			set { sharedMaterials = new Material[] { value }; instances = null; }
+			set
+			{
+				// Only the first slot changes; the others are kept.
+				if (sharedMaterials.Length == 0) sharedMaterials = new Material[1];
+				sharedMaterials[0] = value;
+				instances = null;
+			}
 		}
 
 		/// <summary>

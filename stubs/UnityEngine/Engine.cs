@@ -39,6 +39,9 @@ namespace UnityEngine
 
 		public static string sceneName { get; private set; } = "";
 
+		/// <summary>Called with the scene's name after each load.</summary>
+		public static event Action<string> sceneLoaded;
+
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
 		/// <summary>
@@ -172,6 +175,7 @@ namespace UnityEngine
 			{
 				if (go.transform.parent == null && go.activeSelf && !go.destroyed) Activate(go);
 			}
+			sceneLoaded?.Invoke(name);
 		}
 
 		static IEnumerable<MonoBehaviour> Behaviours()
@@ -363,10 +367,29 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
 					if (f.IsInitOnly) continue;
+#pragma warning disable SYSLIB0050
 					if (!(f.IsPublic && (f.Attributes & FieldAttributes.NotSerialized) == 0) && !f.IsDefined(typeof(SerializeField), false)) continue;
-					f.SetValue(dst, CloneValue(f.GetValue(src), map));
+#pragma warning restore SYSLIB0050
+					f.SetValue(dst, CloneValue(f.GetValue(src) ?? Blank(f.FieldType), map));
 				}
 			}
+		}
+
+		/// <summary>
+		/// What the engine's serializer makes of an empty field: an empty array or list, or a new
+		/// instance of a [Serializable] class.
+		/// </summary>
+		static object Blank(Type t)
+		{
+			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+			if (Serializable(t)) return Activator.CreateInstance(t, true);
+			return null;
+		}
+
+		static bool Serializable(Type t)
+		{
+			return t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false) && !t.FullName.StartsWith("System.");
 		}
 
 		static object CloneValue(object value, Dictionary<object, object> map)
@@ -387,7 +410,7 @@ namespace UnityEngine
 				foreach (object item in (IList)value) copy.Add(CloneValue(item, map));
 				return copy;
 			}
-			if (t.IsDefined(typeof(SerializableAttribute), false) && !t.FullName.StartsWith("System."))
+			if (Serializable(t))
 			{
 				object copy = Activator.CreateInstance(t, true);
 				CopyFields(value, copy, map);

@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Example
+{
+	/// <summary>
+	/// The host's part: it hands the scripts what the engine and the editor would, runs one frame
+	/// per typed line, and prints what a player would see change.
+	/// </summary>
+	public static class Host
+	{
+		static readonly List<GameObject> watched = new List<GameObject>();
+		static readonly List<Text> watchedTexts = new List<Text>();
+		static readonly Dictionary<Object, string> shown = new Dictionary<Object, string>(ReferenceEqualityComparer.Instance);
+		static HashSet<string> touched = new HashSet<string>();
+		static bool subscribed;
+		static float loadAlpha = -1f;
+		static string loadState = "";
+
+		/// <summary>A banner or popup whose showing and hiding is printed.</summary>
+		public static void Watch(GameObject go) { watched.Add(go); }
+
+		/// <summary>A text whose changes are printed.</summary>
+		public static void Watch(Text text) { watchedTexts.Add(text); }
+
+		/// <summary>
+		/// A new session: the engine's settings and the editor's switches, the assets, the scenes,
+		/// then the menu.
+		/// </summary>
+		public static void Start(int seed, bool unlockAll)
+		{
+			Engine.Reset();
+			watched.Clear();
+			watchedTexts.Clear();
+			shown.Clear();
+			touched.Clear();
+			if (!subscribed) Engine.sceneLoaded += name => Print("scene " + name + " loaded");
+			subscribed = true;
+			UnityEngine.Random.InitState(seed);
+			globalValues.SessionLoginRequested = false;
+			globalValues.newUnlockedChallengeID = -1;
+			RASettings.EnableJoystickInEditor = true;
+			RASettings.UnlockEveryChallenge = unlockAll;
+			Assets.Build();
+			Scenes.Register();
+			Engine.LoadScene("Menu");
+			Report();
+		}
+
+		/// <summary>
+		/// One typed line: the keys and on-screen controls ("touch NAME") held for a frame, a UI
+		/// event ("call OBJECT METHOD ARG..."), or "wait N" frames without input.
+		/// </summary>
+		public static void Line(string line)
+		{
+			string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 2 && words[0] == "wait")
+			{
+				for (int i = int.Parse(words[1]); i > 0; i--) Frame();
+				return;
+			}
+			if (words.Length >= 3 && words[0] == "call")
+			{
+				Call(words[1], words[2], words[3..]);
+				Frame();
+				return;
+			}
+			List<KeyCode> keys = new List<KeyCode>();
+			List<string> touches = new List<string>();
+			for (int i = 0; i < words.Length; i++)
+			{
+				if (words[i] == "touch" && i + 1 < words.Length) touches.Add(words[++i]);
+				else if (Enum.TryParse(words[i], out KeyCode key)) keys.Add(key);
+				else Print("unknown key " + words[i]);
+			}
+			Frame(keys.ToArray(), touches.ToArray());
+		}
+
+		public static void Frame(KeyCode[] keys = null, string[] touches = null)
+		{
+			Input.SetKeys(keys ?? new KeyCode[0]);
+			Touch(touches ?? new string[0]);
+			Engine.Frame();
+			Report();
+		}
+
+		/// <summary>
+		/// Buttons get the event system's down, stay and up; sticks get a touch on their rectangle.
+		/// </summary>
+		static void Touch(string[] names)
+		{
+			HashSet<string> now = new HashSet<string>(names);
+			HashSet<string> all = new HashSet<string>(now);
+			all.UnionWith(touched);
+			List<UnityEngine.Touch> touches = new List<UnityEngine.Touch>();
+			GameObject pad = GameObject.Find("TouchPadControls");
+			foreach (string name in all)
+			{
+				Transform control = pad == null ? null : pad.transform.Find(name);
+				if (control == null)
+				{
+					Print("no on-screen control " + name);
+					continue;
+				}
+				bool held = now.Contains(name), was = touched.Contains(name);
+				ActionButtonController button = control.GetComponent<ActionButtonController>();
+				if (button != null)
+				{
+					if (held && !was) button.OnTouchDown();
+					else if (held) button.OnTouchStay();
+					else button.OnTouchUp();
+				}
+				else if (held)
+				{
+					touches.Add(new UnityEngine.Touch { fingerId = touches.Count, position = control.position, phase = was ? TouchPhase.Stationary : TouchPhase.Began });
+				}
+			}
+			Input.SetTouches(touches.ToArray());
+			touched = now;
+		}
+
+		/// <summary>
+		/// As a button's OnClick wired in the scene would: the public method on the named active
+		/// object's components.
+		/// </summary>
+		public static void Call(string objectName, string method, params string[] args)
+		{
+			Print("> " + objectName + "." + method + " " + string.Join(" ", args));
+			GameObject go = GameObject.Find(objectName);
+			if (go == null)
+			{
+				Print("no active object " + objectName);
+				return;
+			}
+			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+			{
+				foreach (MethodInfo m in mb.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+				{
+					ParameterInfo[] ps = m.GetParameters();
+					if (m.Name != method || ps.Length != args.Length) continue;
+					object[] values = new object[args.Length];
+					for (int i = 0; i < args.Length; i++)
+					{
+						Type t = ps[i].ParameterType;
+						values[i] = t.IsEnum ? Enum.Parse(t, args[i]) : Convert.ChangeType(args[i], t, CultureInfo.InvariantCulture);
+					}
+					try { m.Invoke(mb, values); }
+					catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+					return;
+				}
+			}
+			Print("no " + method + " on " + objectName);
+		}
+
+		static void Print(string message)
+		{
+			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "[{0:F2}s] {1}", Time.time, message));
+		}
+
+		static void Report()
+		{
+			foreach (GameObject go in watched)
+			{
+				if (go == null && shown.TryGetValue(go, out string last) && last == "+ ") Print("- " + go.name);
+			}
+			watched.RemoveAll(go => go == null);
+			watchedTexts.RemoveAll(t => t == null);
+			foreach (GameObject go in watched)
+			{
+				string state = go.activeInHierarchy ? "+ " : "- ";
+				if (!shown.TryGetValue(go, out string last) ? state == "+ " : last != state) Print(state + go.name);
+				shown[go] = state;
+			}
+			foreach (Text text in watchedTexts)
+			{
+				string value = text.isActiveAndEnabled ? text.text : "";
+				if ((shown.TryGetValue(text, out string last) ? last : "") != value && value != "") Print(text.name + ": " + value);
+				shown[text] = value;
+			}
+			GameObject load = GameObject.Find("LoadScreen(Clone)");
+			float alpha = load == null ? -1f : load.GetComponent<Image>().color.a;
+			string fade = load == null ? (loadState == "" ? "" : "gone") : alpha > loadAlpha ? "fading in" : alpha < loadAlpha ? "fading out" : loadState;
+			if (fade != loadState && !(fade == "gone" && loadState == "gone")) Print("LoadScreen " + fade);
+			loadState = fade == "gone" ? "" : fade;
+			loadAlpha = alpha;
+		}
+
+		/// <summary>
+		/// The screen at the end of the input: the texts shown, the banners and popups up, then the
+		/// records kept.
+		/// </summary>
+		public static void PrintScreen()
+		{
+			Console.WriteLine("== screen ==");
+			foreach (Text text in Object.FindObjectsOfType<Text>())
+			{
+				if (text.enabled && text.text != "") Console.WriteLine("  " + text.name + ": " + text.text);
+			}
+			foreach (GameObject go in watched)
+			{
+				if (go != null && go.activeInHierarchy) Console.WriteLine("  [" + go.name + "]");
+			}
+			Console.WriteLine("== records ==");
+			foreach (KeyValuePair<string, object> record in PlayerPrefs.All)
+			{
+				Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0} = {1}", record.Key, record.Value));
+			}
+			if (globalValues.newUnlockedChallengeID >= 0) Console.WriteLine("  newly unlocked challenge: " + globalValues.newUnlockedChallengeID);
+		}
+	}
+}

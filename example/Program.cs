@@ -1,0 +1,31 @@
+using System;
+
+namespace Example
+{
+	/// <summary>
+	/// Plays the game in the console: one frame (1/60 s) per line typed on standard input.
+	/// Options: --seed N for Random (1 by default), --unlock-all to set
+	/// RASettings.UnlockEveryChallenge as a tester in the editor would.
+	/// </summary>
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			int seed = 1;
+			bool unlockAll = false;
+			for (int i = 0; i < args.Length; i++)
+			{
+				if (args[i] == "--seed" && i + 1 < args.Length) seed = int.Parse(args[++i]);
+				else if (args[i] == "--unlock-all") unlockAll = true;
+			}
+			Host.Start(seed, unlockAll);
+			string line;
+			while ((line = Console.In.ReadLine()) != null)
+			{
+				if (!line.TrimStart().StartsWith("#")) Host.Line(line);
+			}
+			Host.PrintScreen();
+			return 0;
+		}
+	}
+}
