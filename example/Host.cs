@@ -44,6 +44,7 @@ namespace Example
 			UnityEngine.Random.InitState(seed);
 			globalValues.SessionLoginRequested = false;
 			globalValues.newUnlockedChallengeID = -1;
+			msChallenge.currentSettings = null;
 			RASettings.EnableJoystickInEditor = true;
 			RASettings.UnlockEveryChallenge = unlockAll;
 			Assets.Build();
