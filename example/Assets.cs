@@ -336,8 +336,10 @@ namespace Example
 
 			ChallengeSettings rumble = Challenge(3, "Rumble Arena", ChallengeType.RumbleArena, "Stage",
 				RumbleWarrior.Spartacus, RumbleWarrior.Thor, RumbleWarrior.Wukong);
+			// An ally on the player's team against one rival.
 			rumble.WarriorLives = new[] { 2, 1, 1, 0 };
-			rumble.WarriorDifficulties = new[] { 0f, 0.3f, 0f, 0f };
+			rumble.WarriorTeams = new[] { 1, 1, 2, 4 };
+			rumble.WarriorDifficulties = new[] { 0f, 0.6f, 0f, 0f };
 			rumble.starOneTime = 180f;
 
 			ChallengeSettings drone = Challenge(4, "Drone", ChallengeType.Drone, "Stage", RumbleWarrior.Wukong);
@@ -346,16 +348,17 @@ namespace Example
 			drone.maxObject = 4;
 
 			ChallengeSettings rugby = Challenge(5, "Rugby", ChallengeType.Rugby, "Stage", RumbleWarrior.Spartacus);
-			rugby.spawnRate = 2;
-			rugby.maxObject = 4;
-			rugby.WarriorDifficulties = new[] { 0f, 0.2f, 0.2f, 0f };
+			rugby.spawnRate = 1;
+			rugby.maxObject = 2;
+			rugby.WarriorLives[0] = 3;
+			rugby.WarriorDifficulties = new[] { 0f, 0.1f, 0.1f, 0f };
 			rugby.starOneTime = 180f;
 
 			RumbleWarrior[] survivors = new RumbleWarrior[13];
 			for (int i = 0; i < survivors.Length; i++) survivors[i] = (RumbleWarrior)(i % 4);
 			ChallengeSettings survival = Challenge(6, "Survival", ChallengeType.Survival, "Stage", survivors);
 			for (int i = 1; i < survivors.Length; i++) survival.WarriorTeams[i] = 2;
-			survival.WarriorLives[0] = 2;
+			survival.WarriorLives[0] = 1;
 
 			ChallengeSettings showcase = Challenge(7, "Showcase", ChallengeType.Showcase, "Stage", RumbleWarrior.Thor);
 			ChallengeSettings sandbox = Challenge(8, "Sandbox", ChallengeType.General, "Sandbox");

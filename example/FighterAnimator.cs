@@ -17,6 +17,7 @@ namespace Example
 		const float climbTime = 0.4f;
 
 		static readonly Dictionary<string, string> paths = new Dictionary<string, string>();
+		static readonly Dictionary<Animator, Vector3> ledges = new Dictionary<Animator, Vector3>();
 
 		/// <summary>
 		/// Moves: the weapon's active window and the end, in seconds (-1 for no weapon).
@@ -62,6 +63,11 @@ namespace Example
 		{
 			if (value == null) a.gameObject.SendMessage(name, SendMessageOptions.DontRequireReceiver);
 			else a.gameObject.SendMessage(name, value, SendMessageOptions.DontRequireReceiver);
+		}
+
+		static Vector3 Ledge(Animator a)
+		{
+			return ledges.TryGetValue(a, out Vector3 ledge) ? ledge : a.transform.position;
 		}
 
 		static string Special(Animator a)
@@ -146,15 +152,16 @@ namespace Example
 					if (t >= 0.4f) a.Play("Idle");
 					break;
 				case "grab_edge_start":
-					if (t >= 0.15f) a.Play("grab_edge_idle");
-					break;
 				case "grab_edge_idle":
+					// The hang holds the fighter where it took the ledge.
+					if (s == "grab_edge_start" && At(t, dt, 0f)) ledges[a] = a.transform.position;
+					a.deltaPosition = Ledge(a) - a.transform.position;
 					if (!a.GetBool("isHoldingEdge")) a.Play("Falling");
-					else if (a.GetBool("OnJumpDown")) a.Play("JumpStart");
-					else if (t > 0.3f && (a.GetFloat("Vertical") > 0.5f || a.GetBool("pressingForward"))) a.Play("climb");
+					else if (t > 0.1f && (a.GetFloat("Vertical") > 0.5f || a.GetBool("pressingForward"))) a.Play("climb");
+					else if (s == "grab_edge_start" && t >= 0.15f) a.Play("grab_edge_idle");
 					break;
 				case "climb":
-					a.deltaPosition = (a.transform.forward * 1.2f + Vector3.up * 2.2f) * (dt / climbTime);
+					a.deltaPosition = Ledge(a) + (a.transform.forward * 1.2f + Vector3.up * 2.2f) * Mathf.Clamp01(t / climbTime) - a.transform.position;
 					if (t >= climbTime)
 					{
 						Event(a, "OnEdgeRelease");

@@ -16,6 +16,9 @@ namespace Example
 	{
 		static readonly List<GameObject> watched = new List<GameObject>();
 		static readonly List<Text> watchedTexts = new List<Text>();
+		static readonly List<Image> watchedImages = new List<Image>();
+		static readonly string[] effects = { "SpawnFx(Clone)", "ExplodeFx(Clone)", "ShieldBreakFx(Clone)" };
+		static readonly HashSet<GameObject> seenEffects = new HashSet<GameObject>(ReferenceEqualityComparer.Instance);
 		static readonly Dictionary<Object, string> shown = new Dictionary<Object, string>(ReferenceEqualityComparer.Instance);
 		static HashSet<string> touched = new HashSet<string>();
 		static bool subscribed;
@@ -28,15 +31,20 @@ namespace Example
 		/// <summary>A text whose changes are printed.</summary>
 		public static void Watch(Text text) { watchedTexts.Add(text); }
 
+		/// <summary>A HUD image whose sprite changes are printed.</summary>
+		public static void Watch(Image image) { watchedImages.Add(image); }
+
 		/// <summary>
 		/// A new session: the engine's settings and the editor's switches, the assets, the scenes,
 		/// then the menu.
 		/// </summary>
-		public static void Start(int seed, bool unlockAll)
+		public static void Start(int seed, bool unlockAll, bool logHits = false)
 		{
 			Engine.Reset();
 			watched.Clear();
 			watchedTexts.Clear();
+			watchedImages.Clear();
+			seenEffects.Clear();
 			shown.Clear();
 			touched.Clear();
 			if (!subscribed) Engine.sceneLoaded += name => Print("scene " + name + " loaded");
@@ -47,6 +55,7 @@ namespace Example
 			msChallenge.currentSettings = null;
 			RASettings.EnableJoystickInEditor = true;
 			RASettings.UnlockEveryChallenge = unlockAll;
+			RASettings.LogHurtHitBoxes = logHits;
 			Assets.Build();
 			Scenes.Register();
 			Engine.LoadScene("Menu");
@@ -183,6 +192,18 @@ namespace Example
 				if ((shown.TryGetValue(text, out string last) ? last : "") != value && value != "") Print(text.name + ": " + value);
 				shown[text] = value;
 			}
+			watchedImages.RemoveAll(i => i == null);
+			foreach (Image image in watchedImages)
+			{
+				string sprite = image.isActiveAndEnabled && image.sprite != null ? image.sprite.name : "";
+				if ((shown.TryGetValue(image, out string last) ? last : "") != sprite && sprite != "") Print(image.transform.parent.name + " " + sprite);
+				shown[image] = sprite;
+			}
+			foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
+			{
+				if (System.Array.IndexOf(effects, go.name) >= 0 && seenEffects.Add(go)) Print("* " + go.name.Replace("(Clone)", "") + " at " + go.transform.position);
+			}
+			seenEffects.RemoveWhere(go => go == null);
 			GameObject load = GameObject.Find("LoadScreen(Clone)");
 			float alpha = load == null ? -1f : load.GetComponent<Image>().color.a;
 			string fade = load == null ? (loadState == "" ? "" : "gone") : alpha > loadAlpha ? "fading in" : alpha < loadAlpha ? "fading out" : loadState;

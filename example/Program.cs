@@ -5,20 +5,22 @@ namespace Example
 	/// <summary>
 	/// Plays the game in the console: one frame (1/60 s) per line typed on standard input.
 	/// Options: --seed N for Random (1 by default), --unlock-all to set
-	/// RASettings.UnlockEveryChallenge as a tester in the editor would.
+	/// RASettings.UnlockEveryChallenge and --log-hits RASettings.LogHurtHitBoxes, as a tester in the
+	/// editor would.
 	/// </summary>
 	public static class Program
 	{
 		public static int Main(string[] args)
 		{
 			int seed = 1;
-			bool unlockAll = false;
+			bool unlockAll = false, logHits = false;
 			for (int i = 0; i < args.Length; i++)
 			{
 				if (args[i] == "--seed" && i + 1 < args.Length) seed = int.Parse(args[++i]);
 				else if (args[i] == "--unlock-all") unlockAll = true;
+				else if (args[i] == "--log-hits") logHits = true;
 			}
-			Host.Start(seed, unlockAll);
+			Host.Start(seed, unlockAll, logHits);
 			string line;
 			while ((line = Console.In.ReadLine()) != null)
 			{

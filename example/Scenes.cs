@@ -167,8 +167,8 @@ namespace Example
 			for (int i = 0; i < 4; i++)
 			{
 				GameObject portrait = UI("Portrait" + i, hudObject, 200f + 300f * i, 660f, 250f, 80f);
-				UI("hpbar", portrait, 0f, 0f, 100f, 20f).AddComponent<Image>();
-				UI("damagehp", portrait, 0f, 0f, 100f, 20f).AddComponent<Image>();
+				Host.Watch(UI("hpbar", portrait, 0f, 0f, 100f, 20f).AddComponent<Image>());
+				Host.Watch(UI("damagehp", portrait, 0f, 0f, 100f, 20f).AddComponent<Image>());
 				UI("portrait", UI("Mask", portrait, 0f, 0f, 80f, 80f), 0f, 0f, 80f, 80f).AddComponent<Image>();
 				Label("playerLabel", portrait);
 				PortraitView view = portrait.AddComponent<PortraitView>();

@@ -158,6 +158,7 @@ public class AI_Handler : MonoBehaviour
 		// Reads currentTarget without a null check, so it relies on AcquireNewTarget having run
 		// before enabling.
 		checkIfBlockNeeded();
+		distanceToTarget = GetDistanceToCurrentTarget();
 		stateTimer += Time.deltaTime;
 		blockTimer -= Time.deltaTime;
 	}

@@ -293,6 +293,8 @@ public class avatarController : MonoBehaviour
         }
 		// Runs only once the action is known to exist.
 		pScript.StaleMoveCalculator();
+		pScript.stateAction = pScript.currentAction;
+		pScript.castedAttackTimeStamp = Time.time;
         if (pScript.currentAction.actionAudio != null)
         {
             pScript.GetComponent<AudioSource>().clip = pScript.currentAction.actionAudio;

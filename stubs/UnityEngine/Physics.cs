@@ -35,7 +35,23 @@ namespace UnityEngine
 		[SerializeField] bool m_Enabled = true;
 		public bool isTrigger;
 
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+		/// <summary>
+		/// Turning a collider off drops its contacts, so it can enter again once back on.
+		/// </summary>
+		public bool enabled
+		{
+			get { return m_Enabled; }
+			set
+			{
+				m_Enabled = value;
+				if (!value) Physics.Forget(this);
+			}
+		}
+
+		internal override void OnLiveChanged(bool live)
+		{
+			if (!live) Physics.Forget(this);
+		}
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
@@ -153,6 +169,12 @@ namespace UnityEngine
 			ignoredPairs.Clear();
 			contacts.Clear();
 			Array.Clear(ignoredLayers, 0, ignoredLayers.Length);
+		}
+
+		internal static void Forget(Collider c)
+		{
+			int id = c.GetInstanceID();
+			contacts.RemoveWhere(pair => pair.Item1 == id || pair.Item2 == id);
 		}
 
 		static bool Live(Collider c) { return c != null && c.enabled && c.gameObject.activeInHierarchy; }

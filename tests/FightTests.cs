@@ -1,0 +1,263 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Example;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The fights: each challenge type played through the example's scenes, then the rules they rest on.
+/// </summary>
+public class FightTests
+{
+	const string Chase = "LeftArrow|LeftArrow|LeftArrow|LeftArrow|LeftArrow|LeftArrow|J|wait 30";
+	const string Brawl = "RightArrow|RightArrow|RightArrow|J|wait 24|K|wait 24|LeftArrow|LeftArrow|LeftArrow|J|wait 24|K|wait 24";
+
+	public FightTests()
+	{
+		PlayerPrefs.DeleteAll();
+		Host.Start(1, true);
+	}
+
+	static void Play(params string[] lines)
+	{
+		foreach (string line in lines) Host.Line(line);
+	}
+
+	/// <summary>
+	/// Types a pattern of lines ("|" between lines) until the challenge ends or the lines run out.
+	/// </summary>
+	static void PlayUntilEnd(string pattern, int count)
+	{
+		string[] lines = pattern.Split('|');
+		for (int i = 0; i < count && !GameObject.Find("EndPopup"); i++) Host.Line(lines[i % lines.Length]);
+	}
+
+	static PlayerScript Fighter(int id) { return globalValues.matchCharacters[id].GetComponent<PlayerScript>(); }
+
+	static void Launch(int id, bool quietBots = false)
+	{
+		Play("call Challenges LaunchChallenge " + id, "wait 125");
+		if (!quietBots) return;
+		Play("wait 15");
+		foreach (AI_Handler ai in Object.FindObjectsOfType<AI_Handler>())
+		{
+			ai.StopAllCoroutines();
+			ai.enabled = false;
+			ai.GetComponent<PlayerScript>().inputVelocity = Vector2.zero;
+		}
+		Play("wait 2");
+	}
+
+	[Fact]
+	public void RumbleArenaIsWonWhenTheRivalRunsOutOfLives()
+	{
+		Launch(3);
+		Assert.Equal(Fighter(0).team, Fighter(1).team);
+		Assert.True(Fighter(1).myAllyLabel.activeSelf);
+		Assert.NotEqual(Fighter(0).team, Fighter(2).team);
+		Assert.Equal(0.5f, Fighter(2).GetComponent<AI_Handler>().difficulty);
+		PlayUntilEnd(Chase, 8 * 25);
+
+		Assert.True(GameObject.Find("VictoryTitle"));
+		Assert.True(GameObject.Find("EndKnockout"));
+		Assert.Equal(0, globalValues.WarriorLives[2]);
+		Assert.True(globalValues.WarriorLives[0] > 0);
+		Assert.Equal(1, PlayerPrefs.GetInt("challenge_destroyedObjs_3", 0));
+	}
+
+	[Fact]
+	public void RugbyBotsRespawnWhileEnoughRemainThenTheCountRunsOut()
+	{
+		Launch(5);
+		Assert.Equal(RumbleWarrior.Rugby, globalValues.Warriors[1]);
+		Assert.Equal(4, Fighter(1).team);
+		Assert.Equal(characterHandlers.bot, Fighter(1).Handler);
+		PlayUntilEnd(Brawl, 14 * 30);
+
+		Assert.True(GameObject.Find("EndClear"));
+		Assert.Equal(0, ChallengeManager2.self.remainingObjs);
+		Assert.Equal(2, PlayerPrefs.GetInt("challenge_destroyedObjs_5", 0));
+	}
+
+	[Fact]
+	public void SurvivalCountsKnockoutsUntilThePlayerDies()
+	{
+		Launch(6);
+		Assert.Equal(0.25f, globalValues.WarriorDifficulties[10]);
+		Assert.Contains(10, ArenaManager.self.warriorsActive);
+		PlayUntilEnd(Brawl, 14 * 40);
+
+		Assert.True(GameObject.Find("SurvivalPopup"));
+		Assert.Equal(0, globalValues.WarriorLives[0]);
+		int knockouts = PlayerPrefs.GetInt("challenge_destroyedObjs_6", 0);
+		Assert.True(knockouts > 0);
+		Assert.Equal(knockouts.ToString(), GameObject.Find("SurvivalScore").GetComponent<UnityEngine.UI.Text>().text);
+	}
+
+	[Fact]
+	public void ShowcaseClimbsBackFromTheLedgeAndEndsWhenThePlayerFallsOff()
+	{
+		Launch(7);
+		Assert.Null(globalValues.matchCharacters[1]);
+		string walkOff = string.Join("|", Enumerable.Repeat("LeftArrow", 70)), letGo = string.Join("|", Enumerable.Repeat("", 40));
+		PlayUntilEnd(walkOff + "|" + letGo, 110);
+		Assert.True(Fighter(0).isHoldingEdge);
+		PlayUntilEnd(string.Join("|", Enumerable.Repeat("UpArrow", 30)) + "|" + letGo, 70);
+		Assert.True(Fighter(0).isGrounded);
+		Assert.InRange(Fighter(0).transform.position.x, -8f, -6f);
+		Assert.False(GameObject.Find("EndPopup"));
+		PlayUntilEnd(walkOff + "|" + letGo + "|" + walkOff, 600);
+
+		Assert.True(GameObject.Find("EndFail"));
+		Assert.True(GameObject.Find("DefeatTitle"));
+	}
+
+	[Fact]
+	public void HitsFlinchBelowPowerFiftyAndLaunchAtItOrAtASetKnockout()
+	{
+		Launch(3, true);
+		PlayerScript player = Fighter(0), rival = Fighter(2);
+		cs_charActions jab = new cs_charActions { name = "jab", attackDamage = 5f, kbsBase = 0f, kbsScale = 1f };
+
+		rival.takeDamage(player, jab);
+		Assert.True(rival.isStunned);
+		Assert.False(rival.inKO);
+		Assert.Equal(0.45f, rival.hitStun, 3);
+		Assert.True(rival.isCurAniName("flinch"));
+		Assert.True(player.inAttackFreeze);
+		Play("wait 60");
+		Assert.False(player.inAttackFreeze);
+
+		jab.setKO = 60f;
+		rival.takeDamage(player, jab);
+		Assert.True(rival.inKO);
+		Assert.Equal(1.3f, rival.kbsSpeed, 3);
+		Assert.Equal(10f, rival.myDamage, 3);
+		Play("wait 2");
+		Assert.True(rival.isCurAniName("KO_Fly"));
+
+		jab.setKO = 0f;
+		jab.attackDamage = 40f;
+		rival.takeDamage(player, jab);
+		Assert.True(rival.inKO);
+	}
+
+	[Fact]
+	public void ShieldBlocksHitsUntilItBreaks()
+	{
+		Launch(3, true);
+		PlayerScript player = Fighter(0), rival = Fighter(2);
+		rival.transform.position = player.transform.position + new Vector3(1f, 0f, 0f);
+		rival.facingControl.ForceFaceLeft();
+		Play(Enumerable.Repeat("L", 20).ToArray());
+		Assert.True(player.IsBlocking());
+
+		float damage = player.myDamage;
+		for (int hit = 1; hit <= 4; hit++)
+		{
+			rival.currentAction = rival.actionScript.allActions[0];
+			rival.myAvatarController.initiateWeapon(0);
+			Host.Frame(new[] { KeyCode.L });
+			Host.Frame(new[] { KeyCode.L });
+			rival.myAvatarController.disableWeapon(0);
+			Host.Frame(new[] { KeyCode.L });
+			if (hit < 4) Assert.Equal(damage, player.myDamage);
+		}
+		Assert.True(player.myDamage > damage);
+		Assert.Equal(0f, player.shieldStrength, 1);
+		Assert.True(GameObject.Find("ShieldBreakFx(Clone)"));
+	}
+
+	[Fact]
+	public void RepeatedMovesGoStaleOverTheLastFourActions()
+	{
+		Launch(3, true);
+		avatarController avatar = Fighter(0).myAvatarController;
+		float[] factors = new float[5];
+		for (int i = 0; i < factors.Length; i++)
+		{
+			avatar.SetAction("Attack");
+			factors[i] = Fighter(0).currentAction.staleFactor;
+		}
+		Assert.Equal(new[] { 1f, 0.9f, 0.82f, 0.76f, 0.72f }, factors.Select(f => (float)System.Math.Round(f, 2)));
+		avatar.SetAction("AirAttack");
+		avatar.SetAction("Attack");
+		Assert.Equal(0.82f, Fighter(0).currentAction.staleFactor, 3);
+		Assert.Same(Fighter(0).currentAction, Fighter(0).stateAction);
+	}
+
+	[Fact]
+	public void BotsTargetOnlyFightersOfAnotherTeam()
+	{
+		Launch(3);
+		FieldInfo target = typeof(AI_Handler).GetField("currentTarget", BindingFlags.NonPublic | BindingFlags.Instance);
+		AI_Handler ally = Fighter(1).GetComponent<AI_Handler>(), rival = Fighter(2).GetComponent<AI_Handler>();
+		HashSet<int> allyTargets = new HashSet<int>(), rivalTargets = new HashSet<int>();
+		for (int i = 0; i < 30; i++)
+		{
+			ally.AcquireNewTarget();
+			rival.AcquireNewTarget();
+			allyTargets.Add(((PlayerScript)target.GetValue(ally)).ID);
+			rivalTargets.Add(((PlayerScript)target.GetValue(rival)).ID);
+		}
+		Assert.Equal(new[] { 2 }, allyTargets);
+		Assert.Equal(new[] { 0, 1 }, rivalTargets.OrderBy(id => id));
+	}
+
+	static void RingOut(int id)
+	{
+		globalValues.matchCharacters[id].SetActive(false);
+		ArenaManager.self.CheckIfRespawn(id);
+	}
+
+	[Fact]
+	public void KnockedOutFightersRespawnWhileTheyHaveLivesLeft()
+	{
+		Launch(3, true);
+		RingOut(0);
+		Play("wait 40");
+		Assert.Equal(1, globalValues.WarriorLives[0]);
+		Assert.True(Fighter(0).gameObject.activeSelf);
+		Assert.False(Fighter(0).dead);
+
+		RingOut(2);
+		Play("wait 40");
+		Assert.Equal(0, globalValues.WarriorLives[2]);
+		Assert.True(Fighter(2).dead);
+		Assert.False(Fighter(2).gameObject.activeSelf);
+		Assert.True(GameObject.Find("EndKnockout"));
+	}
+
+	[Fact]
+	public void RugbyBotsRespawnOnlyWhileTheRemainingCountReachesTheSpawnRate()
+	{
+		Launch(5, true);
+		RingOut(1);
+		Assert.Equal(1, ChallengeManager2.self.remainingObjs);
+		Play("wait 40");
+		Assert.True(Fighter(1).gameObject.activeSelf);
+		RingOut(1);
+		Play("wait 32");
+		Assert.False(Fighter(1).gameObject.activeSelf);
+		Assert.True(GameObject.Find("EndClear"));
+	}
+
+	[Fact]
+	public void SurvivalBotsUseTheWavesExtraLivesThenTheNextWaveComes()
+	{
+		Launch(6);
+		SurvivalChallengeManager survival = SurvivalChallengeManager.self;
+		survival.seedAdditionalLives[0] = 1;
+		RingOut(10);
+		Play("wait 32");
+		Assert.True(Fighter(10).gameObject.activeSelf);
+		Assert.Equal(1, ChallengeManager2.self.remainingObjs);
+		RingOut(10);
+		Play("wait 32");
+		Assert.Equal(2, ChallengeManager2.self.remainingObjs);
+		Assert.Equal(-1, survival.seedAdditionalLives[0]);
+		Assert.Equal(1, ChallengeManager2.self.wave);
+		Assert.Equal(new[] { 3 }, ArenaManager.self.warriorsActive);
+	}
+}
