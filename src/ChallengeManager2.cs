@@ -272,6 +272,7 @@ public class ChallengeManager2 : MonoBehaviour
 		{
 			globalValues.SessionLoginRequested = true;
 			PlayGamesPlatform.Activate();
+			tryToSubmit = true;
 			Social.localUser.Authenticate(onProcessAuthentication);
 		}
 	}
