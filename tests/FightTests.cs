@@ -205,6 +205,29 @@ public class FightTests
 		Assert.Equal(new[] { 0, 1 }, rivalTargets.OrderBy(id => id));
 	}
 
+	[Fact]
+	public void ProjectilesHitACounterTurnsOneAwayAndLightningStrikes()
+	{
+		Launch(3, true);
+		PlayerScript player = Fighter(0), rival = Fighter(2);
+		rival.transform.position = player.transform.position + new Vector3(4f, 0f, 0f);
+		rival.facingControl.ForceFaceLeft();
+		Fighter(1).transform.position = new Vector3(-6f, 0f, 0f);
+		Play("RightArrow", "wait 10", "K", "wait 40");
+		Assert.Equal(6f, rival.myDamage, 3);
+
+		Play("wait 60", "K", "wait 8");
+		rival.myAvatarController.SetAction("Counter");
+		Play("wait 30");
+		Assert.Equal(6f, rival.myDamage, 3);
+		Assert.Equal(0f, player.myDamage, 3);
+		Assert.False(GameObject.Find("SpartacusProjectile(Clone)"));
+
+		rival.transform.position = player.transform.position + new Vector3(4f, 0f, 0f);
+		Play("wait 60", "UpArrow", "UpArrow K", "wait 40");
+		Assert.True(rival.myDamage > 6f);
+	}
+
 	static void RingOut(int id)
 	{
 		globalValues.matchCharacters[id].SetActive(false);
