@@ -16,6 +16,10 @@ namespace Example
 	{
 		static readonly List<GameObject> watched = new List<GameObject>();
 		static readonly List<Text> watchedTexts = new List<Text>();
+		static readonly List<Canvas> watchedCanvases = new List<Canvas>();
+		static readonly List<Transform> watchedPanels = new List<Transform>();
+		static readonly Dictionary<Transform, Vector3> lastPlaces = new Dictionary<Transform, Vector3>();
+		static float lastTimeScale = 1f;
 		static readonly Dictionary<Object, string> shown = new Dictionary<Object, string>(ReferenceEqualityComparer.Instance);
 		static HashSet<string> touched = new HashSet<string>();
 		static bool subscribed;
@@ -28,6 +32,12 @@ namespace Example
 		/// <summary>A text whose changes are printed.</summary>
 		public static void Watch(Text text) { watchedTexts.Add(text); }
 
+		/// <summary>A canvas whose turning on and off is printed.</summary>
+		public static void Watch(Canvas canvas) { watchedCanvases.Add(canvas); }
+
+		/// <summary>A sliding panel whose place is printed each time it comes to rest.</summary>
+		public static void Watch(Transform panel) { watchedPanels.Add(panel); }
+
 		/// <summary>
 		/// A new session: the engine's settings and the editor's switches, the assets, the scenes,
 		/// then the menu.
@@ -37,6 +47,10 @@ namespace Example
 			Engine.Reset();
 			watched.Clear();
 			watchedTexts.Clear();
+			watchedCanvases.Clear();
+			watchedPanels.Clear();
+			lastPlaces.Clear();
+			lastTimeScale = 1f;
 			shown.Clear();
 			touched.Clear();
 			if (!subscribed) Engine.sceneLoaded += name => Print("scene " + name + " loaded");
@@ -47,6 +61,7 @@ namespace Example
 			msChallenge.currentSettings = null;
 			RASettings.EnableJoystickInEditor = true;
 			RASettings.UnlockEveryChallenge = unlockAll;
+			RASettings.HideHudOnStart = false;
 			Assets.Build();
 			Scenes.Register();
 			Engine.LoadScene("Menu");
@@ -148,7 +163,8 @@ namespace Example
 					for (int i = 0; i < args.Length; i++)
 					{
 						Type t = ps[i].ParameterType;
-						values[i] = t.IsEnum ? Enum.Parse(t, args[i]) : Convert.ChangeType(args[i], t, CultureInfo.InvariantCulture);
+						values[i] = typeof(Component).IsAssignableFrom(t) ? Control(args[i], t)
+							: t.IsEnum ? Enum.Parse(t, args[i]) : Convert.ChangeType(args[i], t, CultureInfo.InvariantCulture);
 					}
 					try { m.Invoke(mb, values); }
 					catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
@@ -156,6 +172,19 @@ namespace Example
 				}
 			}
 			Print("no " + method + " on " + objectName);
+		}
+
+		/// <summary>
+		/// A UI control that its event hands on: "NAME" for the component on the named active
+		/// object, "NAME=VALUE" with the control (scrollbar, slider) moved to VALUE first.
+		/// </summary>
+		static Component Control(string arg, Type type)
+		{
+			string[] parts = arg.Split('=');
+			GameObject go = GameObject.Find(parts[0]);
+			Component control = go == null ? null : go.GetComponent(type);
+			if (control != null && parts.Length > 1) type.GetField("value").SetValue(control, float.Parse(parts[1], CultureInfo.InvariantCulture));
+			return control;
 		}
 
 		static void Print(string message)
@@ -183,6 +212,25 @@ namespace Example
 				if ((shown.TryGetValue(text, out string last) ? last : "") != value && value != "") Print(text.name + ": " + value);
 				shown[text] = value;
 			}
+			watchedCanvases.RemoveAll(c => c == null);
+			foreach (Canvas canvas in watchedCanvases)
+			{
+				string state = canvas.enabled ? "+ " : "- ";
+				if (shown.TryGetValue(canvas, out string last) && last != state) Print(state + canvas.name);
+				shown[canvas] = state;
+			}
+			watchedPanels.RemoveAll(p => p == null);
+			foreach (Transform panel in watchedPanels)
+			{
+				Vector3 place = panel.localPosition;
+				string at = "at " + place;
+				bool seen = lastPlaces.TryGetValue(panel, out Vector3 before);
+				lastPlaces[panel] = place;
+				if (!seen) shown[panel] = at;
+				else if (before == place && shown[panel] != at) Print(panel.name + " " + (shown[panel] = at));
+			}
+			if (Time.timeScale != lastTimeScale) Print("time scale " + Time.timeScale.ToString(CultureInfo.InvariantCulture));
+			lastTimeScale = Time.timeScale;
 			GameObject load = GameObject.Find("LoadScreen(Clone)");
 			float alpha = load == null ? -1f : load.GetComponent<Image>().color.a;
 			string fade = load == null ? (loadState == "" ? "" : "gone") : alpha > loadAlpha ? "fading in" : alpha < loadAlpha ? "fading out" : loadState;

@@ -5,7 +5,8 @@ namespace Example
 	/// <summary>
 	/// Plays the game in the console: one frame (1/60 s) per line typed on standard input.
 	/// Options: --seed N for Random (1 by default), --unlock-all to set
-	/// RASettings.UnlockEveryChallenge as a tester in the editor would.
+	/// RASettings.UnlockEveryChallenge as a tester in the editor would, --hide-hud to set
+	/// RASettings.HideHudOnStart.
 	/// </summary>
 	public static class Program
 	{
@@ -13,12 +14,15 @@ namespace Example
 		{
 			int seed = 1;
 			bool unlockAll = false;
+			bool hideHud = false;
 			for (int i = 0; i < args.Length; i++)
 			{
 				if (args[i] == "--seed" && i + 1 < args.Length) seed = int.Parse(args[++i]);
 				else if (args[i] == "--unlock-all") unlockAll = true;
+				else if (args[i] == "--hide-hud") hideHud = true;
 			}
 			Host.Start(seed, unlockAll);
+			RASettings.HideHudOnStart = hideHud;
 			string line;
 			while ((line = Console.In.ReadLine()) != null)
 			{
