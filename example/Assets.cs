@@ -358,7 +358,11 @@ namespace Example
 			survival.WarriorLives[0] = 2;
 
 			ChallengeSettings showcase = Challenge(7, "Showcase", ChallengeType.Showcase, "Stage", RumbleWarrior.Thor);
-			ChallengeSettings sandbox = Challenge(8, "Sandbox", ChallengeType.General, "Sandbox");
+			ChallengeSettings sandbox = Challenge(8, "Sandbox", ChallengeType.General, "Sandbox",
+				RumbleWarrior.Spartacus, RumbleWarrior.Thor, RumbleWarrior.Wukong, RumbleWarrior.Rugby);
+			// Each warrior is the player's to try.
+			sandbox.WarriorTypes = new[] { characterHandlers.P1, characterHandlers.P1, characterHandlers.P1, characterHandlers.P1 };
+			sandbox.starOneTime = 600f;
 			return new[] { target1, target2, rumble, drone, rugby, survival, showcase, sandbox };
 		}
 	}

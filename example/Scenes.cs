@@ -15,6 +15,7 @@ namespace Example
 			Engine.RegisterScene("Menu", Menu);
 			Engine.RegisterScene("TargetStage", () => Arena(true));
 			Engine.RegisterScene("Stage", () => Arena(false));
+			Engine.RegisterScene("Sandbox", Sandbox);
 		}
 
 		static GameObject Obj(string name, Vector3 position, params Type[] components)
@@ -153,6 +154,32 @@ namespace Example
 			Hud();
 			Controls();
 			Popups();
+		}
+
+		/// <summary>
+		/// The sandbox: the arena, where a plain ChallengeManager2 spawns the settings' warriors
+		/// (the General type adds no manager), the warrior buttons' SandboxController that shows
+		/// one at the spawn spot, a trigger there that tells when a fighter stands on it, and the
+		/// HUD's test controls.
+		/// </summary>
+		static void Sandbox()
+		{
+			Arena(false);
+			GameObject.Find("ChallengeManager").AddComponent<ChallengeManager2>();
+			GameObject ui = UI("Sandbox", null, 640f, 360f, 1280f, 720f);
+			ui.AddComponent<Canvas>();
+			SandboxController sandbox = ui.AddComponent<SandboxController>();
+			sandbox.arenaManager = GameObject.Find("ArenaManager").GetComponent<ArenaManager>();
+			GameObject spot = Obj("SandboxSpot", new Vector3(0f, 1f, 0f));
+			Assets.Box(spot, Vector3.zero, new Vector3(1f, 2f, 2f), true);
+			spot.AddComponent<DetectPlayer>();
+			sandbox.spawnSpot = spot.transform;
+
+			GameObject test = UI("TestHud", ui, 100f, 400f, 200f, 200f);
+			test.AddComponent<TestHudController>();
+			UI("DamageControl", test, 100f, 460f, 180f, 20f).AddComponent<Scrollbar>();
+			UI("LivesControl", test, 100f, 400f, 180f, 20f).AddComponent<Scrollbar>();
+			UI("PortraitControl", test, 100f, 340f, 180f, 20f).AddComponent<Slider>();
 		}
 
 		static void Hud()
