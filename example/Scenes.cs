@@ -76,6 +76,14 @@ namespace Example
 			transitioner.Lower = UI("LowerPanel", canvas, 640f, -180f, 1280f, 360f).AddComponent<MoveTo>();
 			transitioner.Upper.To = transitioner.Upper.transform.localPosition;
 			transitioner.Lower.To = transitioner.Lower.transform.localPosition;
+			transitioner.Upper.From = transitioner.Upper.To;
+			transitioner.Lower.From = transitioner.Lower.To;
+			Host.Watch(transitioner.Upper.transform);
+			Host.Watch(transitioner.Lower.transform);
+			// The back button closes the panels.
+			SendMsgOnEscPress back = canvas.AddComponent<SendMsgOnEscPress>();
+			back.SendTo = canvas;
+			back.function = "Close";
 		}
 
 		static void Arena(bool targets)
@@ -90,6 +98,7 @@ namespace Example
 			follow.CamAngleFrontCamera = new Vector3(5f, 0f, 0f);
 			follow.CamOffsetFrontCamera = new Vector3(0f, -1.5f, 5f);
 			follow.CamOffsetPlacedCamera = new Vector3(3f, 2f, -6f);
+			camera.AddComponent<ReduceTimeScale>();
 
 			// The stage: a solid floor, a one-way platform above it, ledges at both ends and the
 			// bounds that ring a fighter out.
@@ -187,6 +196,9 @@ namespace Example
 			UI("PauseCanvas", null, 640f, 360f, 1280f, 720f).AddComponent<Canvas>();
 			GameObject hudCanvas = UI("HudCanvas", null, 640f, 360f, 1280f, 720f);
 			hudCanvas.AddComponent<Canvas>();
+			GameObject pause = GameObject.Find("PauseCanvas");
+			Host.Watch(pause.GetComponent<Canvas>());
+			Host.Watch(hudCanvas.GetComponent<Canvas>());
 			GameObject hudObject = UI("HudController", hudCanvas, 640f, 660f, 1280f, 100f);
 			HudController hud = hudObject.AddComponent<HudController>();
 			hud.portraitSpriteArray = Sprites("portrait", 4);
@@ -247,6 +259,7 @@ namespace Example
 		{
 			GameObject buttonsCanvas = UI("ButtonsCanvas", null, 640f, 360f, 1280f, 720f);
 			buttonsCanvas.AddComponent<Canvas>();
+			Host.Watch(buttonsCanvas.GetComponent<Canvas>());
 			GameObject pad = UI("TouchPadControls", buttonsCanvas, 640f, 100f, 1280f, 200f);
 			pad.AddComponent<JoystickController>();
 			IngameFinish hide = pad.AddComponent<IngameFinish>();
