@@ -15,6 +15,7 @@ namespace Example
 
 		public static GameObject[] Warriors;
 		public static GameObject LoadScreen, Drone, ShieldBreak;
+		public static GameObject TargetBreak;
 		public static ChallengeSettings[] Challenges;
 
 		public static void Build()
@@ -50,6 +51,42 @@ namespace Example
 			};
 			Drone = DronePrefab();
 			Challenges = Settings();
+			TargetBreak = TargetBreakPrefab();
+			foreach (GameObject warrior in Warriors) WarriorEffects(warrior);
+		}
+
+		/// <summary>
+		/// A target's breaking: its tinted smoke clears itself, the shards go sooner.
+		/// </summary>
+		static GameObject TargetBreakPrefab()
+		{
+			return Engine.BuildAsset(() =>
+			{
+				GameObject go = new GameObject("TargetBreakFx");
+				go.AddComponent<ParticleSystem>();
+				go.AddComponent<CleanerScript>().destructionTime = 1.5f;
+				go.AddComponent<Colorizer>().TintColor = new Color(1f, 0.5f, 0f, 1f);
+				go.AddComponent<ParticleSystemScaler>().particlesScale = 1.5f;
+				GameObject shards = Child("Shards", go, Vector3.zero);
+				shards.AddComponent<ParticleSystem>();
+				shards.AddComponent<TimedRemoval>().DestroyTime = 0.5f;
+				return go;
+			});
+		}
+
+		/// <summary>
+		/// A warrior's effect helpers: the mesh merged at start, and the cast effect that the
+		/// specials' animation events play (CharacterFX.Emit) and hide (avatarController.DisableEffect).
+		/// </summary>
+		static void WarriorEffects(GameObject warrior)
+		{
+			PlayerScript ps = warrior.GetComponent<PlayerScript>();
+			ps.myRenderer.gameObject.AddComponent<mergeSubmeshes>();
+			ParticleSystem castFx = ps.myAvatarController.myParticleSystems[0];
+			CharacterFX fx = ps.myAvatarController.gameObject.AddComponent<CharacterFX>();
+			fx.FX = new[] { castFx };
+			fx.FXcount = new[] { 1 };
+			warrior.AddComponent<EffectController>().effect = castFx.gameObject;
 		}
 
 		public static GameObject Child(string name, GameObject parent, Vector3 localPosition)
@@ -230,6 +267,7 @@ namespace Example
 				go.AddComponent<Rigidbody>().useGravity = false;
 				projectileHitBox hit = go.AddComponent<projectileHitBox>();
 				hit.hurtBox = Box(go, Vector3.zero, new Vector3(0.5f, 0.5f, 0.5f), true);
+				Child("Blade", go, Vector3.zero).AddComponent<BRALAZO_Rotator>();
 				hit.SingleHit = true;
 				hit.DestroyOnImpact = true;
 				hit.initialForce = new Vector3(0f, 0f, 14f);

@@ -80,11 +80,14 @@ namespace Example
 			if (moves.TryGetValue(s, out float[] move))
 			{
 				if (At(t, dt, 0f)) Event(a, "SetAction", s);
+				// Specials (no weapon) play the cast effect and hide it at their end.
+				if (move[0] < 0f && At(t, dt, 0f)) Event(a, "Emit");
 				if (move[0] >= 0f && At(t, dt, move[0])) Event(a, "initiateWeapon", 0);
 				if (move[1] >= 0f && At(t, dt, move[1])) Event(a, "disableWeapon", 0);
 				if (t >= move[2])
 				{
 					Event(a, "disableAllWeapons");
+					if (move[0] < 0f) Event(a, "DisableEffect");
 					a.Play(grounded ? "Idle" : "Falling");
 				}
 				return;

@@ -148,7 +148,10 @@ namespace Example
 					target.tag = "Target";
 					target.layer = Assets.HitBoxLayer;
 					Assets.Box(target, Vector3.zero, new Vector3(0.8f, 1.6f, 1f), true);
+					target.AddComponent<Renderer>();
+					target.AddComponent<RandomMaterial>().materials = new[] { new Material("target0"), new Material("target1"), new Material("target2") };
 					DamageableObject damageable = target.AddComponent<DamageableObject>();
+					damageable.vfxDeath = Assets.TargetBreak;
 					HitBox hitbox = target.AddComponent<HitBox>();
 					hitbox.objScript = damageable;
 					damageable.hitbox = hitbox;
@@ -199,6 +202,7 @@ namespace Example
 			GameObject pause = GameObject.Find("PauseCanvas");
 			Host.Watch(pause.GetComponent<Canvas>());
 			Host.Watch(hudCanvas.GetComponent<Canvas>());
+			pause.AddComponent<ChallengeFinished>().hideTheseImages = new[] { UI("PauseButton", pause, 1220f, 680f, 60f, 60f).AddComponent<Image>() };
 			GameObject hudObject = UI("HudController", hudCanvas, 640f, 660f, 1280f, 100f);
 			HudController hud = hudObject.AddComponent<HudController>();
 			hud.portraitSpriteArray = Sprites("portrait", 4);
@@ -234,6 +238,7 @@ namespace Example
 
 			GameObject system = UI("ChallengeSystem", hudCanvas, 640f, 360f, 1280f, 720f);
 			system.AddComponent<IngameFinish>().hideTheseImages = new[] { UI("ChallengeFrame", system, 640f, 700f, 400f, 60f).AddComponent<Image>() };
+			Banner("ChallengeTitle", system, true).AddComponent<TimedDisable>().time = 3f;
 
 			GameObject countdown = UI("MatchCountdown", hudCanvas, 640f, 360f, 600f, 200f);
 			countdown.AddComponent<Canvas>().enabled = false;
@@ -242,6 +247,8 @@ namespace Example
 			match.Ready = Banner("Ready", countdown, true);
 			match.ReadyGO = Banner("ReadyGO", countdown);
 			match.ReadyRUMBLE = Banner("ReadyRUMBLE", countdown);
+			Pop(match.ReadyGO);
+			Pop(match.ReadyRUMBLE);
 
 			GameObject stop = UI("MatchStopCanvas", null, 640f, 360f, 1280f, 720f);
 			stop.AddComponent<Canvas>().enabled = false;
@@ -250,6 +257,22 @@ namespace Example
 			banners.EndClear = Banner("EndClear", stop);
 			banners.EndKnockout = Banner("EndKnockout", stop);
 			banners.EndTimeUp = Banner("EndTimeUp", stop);
+			ShakeFor shake = banners.EndFail.AddComponent<ShakeFor>();
+			shake.Duration = 0.5f;
+			shake.Amplitude = 10f;
+		}
+
+		/// <summary>
+		/// A banner that pops in each time it shows.
+		/// </summary>
+		static void Pop(GameObject banner)
+		{
+			ScaleTo scale = banner.AddComponent<ScaleTo>();
+			scale.Curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.7f, 1.2f), new Keyframe(1f, 1f));
+			scale.Duration = 0.3f;
+			scale.StartScale = new Vector3(0.2f, 0.2f, 1f);
+			scale.EndScale = Vector3.one;
+			scale.disableAfter = false;
 		}
 
 		/// <summary>
@@ -262,6 +285,7 @@ namespace Example
 			Host.Watch(buttonsCanvas.GetComponent<Canvas>());
 			GameObject pad = UI("TouchPadControls", buttonsCanvas, 640f, 100f, 1280f, 200f);
 			pad.AddComponent<JoystickController>();
+			pad.AddComponent<AdaptScaleToDevice>();
 			IngameFinish hide = pad.AddComponent<IngameFinish>();
 			string[] buttons = { "Attack", "Special", "Defend", "Jump" };
 			string[] sticks = { "Up", "Down", "LeftWalk", "LeftRun", "RightWalk", "RightRun" };
@@ -300,6 +324,9 @@ namespace Example
 			popups.newBestMark = Banner("NewBest", popups.endPopup);
 			popups.destroyedText = Label("EndDestroyed", popups.endPopup);
 			popups.RankLoading = Banner("RankLoading", popups.endPopup, true);
+			SpinFor spinner = popups.RankLoading.AddComponent<SpinFor>();
+			spinner.loop = true;
+			spinner.SpinSpeed = new Vector3(0f, 0f, -180f);
 			popups.RankLogin = Banner("RankLogin", popups.endPopup);
 			popups.RankFailed = Banner("RankFailed", popups.endPopup);
 			popups.rankText = Label("RankText", popups.endPopup);
@@ -308,6 +335,9 @@ namespace Example
 			popups.survivalScoreText = Label("SurvivalScore", popups.survivalPopup);
 			popups.survivalTimeText = Label("SurvivalTime", popups.survivalPopup);
 			popups.saveMePopup = Banner("SaveMePopup", canvas);
+			DelayActivate next = popups.endPopup.AddComponent<DelayActivate>();
+			next.Delay = 1f;
+			next.toEnable = Banner("NextButton", popups.endPopup);
 		}
 	}
 }
