@@ -6,21 +6,23 @@ namespace Example
 	/// Plays the game in the console: one frame (1/60 s) per line typed on standard input.
 	/// Options: --seed N for Random (1 by default), --unlock-all to set
 	/// RASettings.UnlockEveryChallenge and --log-hits RASettings.LogHurtHitBoxes, as a tester in the
-	/// editor would.
+	/// editor would; --hide-hud sets RASettings.HideHudOnStart.
 	/// </summary>
 	public static class Program
 	{
 		public static int Main(string[] args)
 		{
 			int seed = 1;
-			bool unlockAll = false, logHits = false;
+			bool unlockAll = false, logHits = false, hideHud = false;
 			for (int i = 0; i < args.Length; i++)
 			{
 				if (args[i] == "--seed" && i + 1 < args.Length) seed = int.Parse(args[++i]);
 				else if (args[i] == "--unlock-all") unlockAll = true;
 				else if (args[i] == "--log-hits") logHits = true;
+				else if (args[i] == "--hide-hud") hideHud = true;
 			}
 			Host.Start(seed, unlockAll, logHits);
+			RASettings.HideHudOnStart = hideHud;
 			string line;
 			while ((line = Console.In.ReadLine()) != null)
 			{

@@ -15,6 +15,7 @@ namespace Example
 			Engine.RegisterScene("Menu", Menu);
 			Engine.RegisterScene("TargetStage", () => Arena(true));
 			Engine.RegisterScene("Stage", () => Arena(false));
+			Engine.RegisterScene("Sandbox", Sandbox);
 		}
 
 		static GameObject Obj(string name, Vector3 position, params Type[] components)
@@ -75,6 +76,14 @@ namespace Example
 			transitioner.Lower = UI("LowerPanel", canvas, 640f, -180f, 1280f, 360f).AddComponent<MoveTo>();
 			transitioner.Upper.To = transitioner.Upper.transform.localPosition;
 			transitioner.Lower.To = transitioner.Lower.transform.localPosition;
+			transitioner.Upper.From = transitioner.Upper.To;
+			transitioner.Lower.From = transitioner.Lower.To;
+			Host.Watch(transitioner.Upper.transform);
+			Host.Watch(transitioner.Lower.transform);
+			// The back button closes the panels.
+			SendMsgOnEscPress back = canvas.AddComponent<SendMsgOnEscPress>();
+			back.SendTo = canvas;
+			back.function = "Close";
 		}
 
 		static void Arena(bool targets)
@@ -89,6 +98,7 @@ namespace Example
 			follow.CamAngleFrontCamera = new Vector3(5f, 0f, 0f);
 			follow.CamOffsetFrontCamera = new Vector3(0f, -1.5f, 5f);
 			follow.CamOffsetPlacedCamera = new Vector3(3f, 2f, -6f);
+			camera.AddComponent<ReduceTimeScale>();
 
 			// The stage: a solid floor, a one-way platform above it, ledges at both ends and the
 			// bounds that ring a fighter out.
@@ -138,7 +148,10 @@ namespace Example
 					target.tag = "Target";
 					target.layer = Assets.HitBoxLayer;
 					Assets.Box(target, Vector3.zero, new Vector3(0.8f, 1.6f, 1f), true);
+					target.AddComponent<Renderer>();
+					target.AddComponent<RandomMaterial>().materials = new[] { new Material("target0"), new Material("target1"), new Material("target2") };
 					DamageableObject damageable = target.AddComponent<DamageableObject>();
+					damageable.vfxDeath = Assets.TargetBreak;
 					HitBox hitbox = target.AddComponent<HitBox>();
 					hitbox.objScript = damageable;
 					damageable.hitbox = hitbox;
@@ -155,11 +168,41 @@ namespace Example
 			Popups();
 		}
 
+		/// <summary>
+		/// The sandbox: the arena, where a plain ChallengeManager2 spawns the settings' warriors
+		/// (the General type adds no manager), the warrior buttons' SandboxController that shows
+		/// one at the spawn spot, a trigger there that tells when a fighter stands on it, and the
+		/// HUD's test controls.
+		/// </summary>
+		static void Sandbox()
+		{
+			Arena(false);
+			GameObject.Find("ChallengeManager").AddComponent<ChallengeManager2>();
+			GameObject ui = UI("Sandbox", null, 640f, 360f, 1280f, 720f);
+			ui.AddComponent<Canvas>();
+			SandboxController sandbox = ui.AddComponent<SandboxController>();
+			sandbox.arenaManager = GameObject.Find("ArenaManager").GetComponent<ArenaManager>();
+			GameObject spot = Obj("SandboxSpot", new Vector3(0f, 1f, 0f));
+			Assets.Box(spot, Vector3.zero, new Vector3(1f, 2f, 2f), true);
+			spot.AddComponent<DetectPlayer>();
+			sandbox.spawnSpot = spot.transform;
+
+			GameObject test = UI("TestHud", ui, 100f, 400f, 200f, 200f);
+			test.AddComponent<TestHudController>();
+			UI("DamageControl", test, 100f, 460f, 180f, 20f).AddComponent<Scrollbar>();
+			UI("LivesControl", test, 100f, 400f, 180f, 20f).AddComponent<Scrollbar>();
+			UI("PortraitControl", test, 100f, 340f, 180f, 20f).AddComponent<Slider>();
+		}
+
 		static void Hud()
 		{
 			UI("PauseCanvas", null, 640f, 360f, 1280f, 720f).AddComponent<Canvas>();
 			GameObject hudCanvas = UI("HudCanvas", null, 640f, 360f, 1280f, 720f);
 			hudCanvas.AddComponent<Canvas>();
+			GameObject pause = GameObject.Find("PauseCanvas");
+			Host.Watch(pause.GetComponent<Canvas>());
+			Host.Watch(hudCanvas.GetComponent<Canvas>());
+			pause.AddComponent<ChallengeFinished>().hideTheseImages = new[] { UI("PauseButton", pause, 1220f, 680f, 60f, 60f).AddComponent<Image>() };
 			GameObject hudObject = UI("HudController", hudCanvas, 640f, 660f, 1280f, 100f);
 			HudController hud = hudObject.AddComponent<HudController>();
 			hud.portraitSpriteArray = Sprites("portrait", 4);
@@ -195,6 +238,7 @@ namespace Example
 
 			GameObject system = UI("ChallengeSystem", hudCanvas, 640f, 360f, 1280f, 720f);
 			system.AddComponent<IngameFinish>().hideTheseImages = new[] { UI("ChallengeFrame", system, 640f, 700f, 400f, 60f).AddComponent<Image>() };
+			Banner("ChallengeTitle", system, true).AddComponent<TimedDisable>().time = 3f;
 
 			GameObject countdown = UI("MatchCountdown", hudCanvas, 640f, 360f, 600f, 200f);
 			countdown.AddComponent<Canvas>().enabled = false;
@@ -203,6 +247,8 @@ namespace Example
 			match.Ready = Banner("Ready", countdown, true);
 			match.ReadyGO = Banner("ReadyGO", countdown);
 			match.ReadyRUMBLE = Banner("ReadyRUMBLE", countdown);
+			Pop(match.ReadyGO);
+			Pop(match.ReadyRUMBLE);
 
 			GameObject stop = UI("MatchStopCanvas", null, 640f, 360f, 1280f, 720f);
 			stop.AddComponent<Canvas>().enabled = false;
@@ -211,6 +257,22 @@ namespace Example
 			banners.EndClear = Banner("EndClear", stop);
 			banners.EndKnockout = Banner("EndKnockout", stop);
 			banners.EndTimeUp = Banner("EndTimeUp", stop);
+			ShakeFor shake = banners.EndFail.AddComponent<ShakeFor>();
+			shake.Duration = 0.5f;
+			shake.Amplitude = 10f;
+		}
+
+		/// <summary>
+		/// A banner that pops in each time it shows.
+		/// </summary>
+		static void Pop(GameObject banner)
+		{
+			ScaleTo scale = banner.AddComponent<ScaleTo>();
+			scale.Curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.7f, 1.2f), new Keyframe(1f, 1f));
+			scale.Duration = 0.3f;
+			scale.StartScale = new Vector3(0.2f, 0.2f, 1f);
+			scale.EndScale = Vector3.one;
+			scale.disableAfter = false;
 		}
 
 		/// <summary>
@@ -220,8 +282,10 @@ namespace Example
 		{
 			GameObject buttonsCanvas = UI("ButtonsCanvas", null, 640f, 360f, 1280f, 720f);
 			buttonsCanvas.AddComponent<Canvas>();
+			Host.Watch(buttonsCanvas.GetComponent<Canvas>());
 			GameObject pad = UI("TouchPadControls", buttonsCanvas, 640f, 100f, 1280f, 200f);
 			pad.AddComponent<JoystickController>();
+			pad.AddComponent<AdaptScaleToDevice>();
 			IngameFinish hide = pad.AddComponent<IngameFinish>();
 			string[] buttons = { "Attack", "Special", "Defend", "Jump" };
 			string[] sticks = { "Up", "Down", "LeftWalk", "LeftRun", "RightWalk", "RightRun" };
@@ -260,6 +324,9 @@ namespace Example
 			popups.newBestMark = Banner("NewBest", popups.endPopup);
 			popups.destroyedText = Label("EndDestroyed", popups.endPopup);
 			popups.RankLoading = Banner("RankLoading", popups.endPopup, true);
+			SpinFor spinner = popups.RankLoading.AddComponent<SpinFor>();
+			spinner.loop = true;
+			spinner.SpinSpeed = new Vector3(0f, 0f, -180f);
 			popups.RankLogin = Banner("RankLogin", popups.endPopup);
 			popups.RankFailed = Banner("RankFailed", popups.endPopup);
 			popups.rankText = Label("RankText", popups.endPopup);
@@ -268,6 +335,9 @@ namespace Example
 			popups.survivalScoreText = Label("SurvivalScore", popups.survivalPopup);
 			popups.survivalTimeText = Label("SurvivalTime", popups.survivalPopup);
 			popups.saveMePopup = Banner("SaveMePopup", canvas);
+			DelayActivate next = popups.endPopup.AddComponent<DelayActivate>();
+			next.Delay = 1f;
+			next.toEnable = Banner("NextButton", popups.endPopup);
 		}
 	}
 }
