@@ -2,6 +2,7 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Typed;
 
 /// <summary>
 /// The challenges run from the menu through the example's scenes, with typed input.
@@ -12,19 +13,6 @@ public class ChallengeTests
 	{
 		PlayerPrefs.DeleteAll();
 		Host.Start(1, false);
-	}
-
-	static void Play(params string[] lines)
-	{
-		foreach (string line in lines) Host.Line(line);
-	}
-
-	static string[] Hold(string keys, int frames) { return Enumerable.Repeat(keys, frames).ToArray(); }
-
-	static bool Shown(string name)
-	{
-		GameObject go = GameObject.Find(name);
-		return go != null;
 	}
 
 	[Fact]

@@ -2,6 +2,7 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Typed;
 
 /// <summary>
 /// Touch controls, camera views, the sandbox and the menu panels through the example, and the
@@ -14,15 +15,6 @@ public class ControlTests
 		PlayerPrefs.DeleteAll();
 		Host.Start(1, true);
 	}
-
-	static void Play(params string[] lines)
-	{
-		foreach (string line in lines) Host.Line(line);
-	}
-
-	static string[] Hold(string keys, int frames) { return Enumerable.Repeat(keys, frames).ToArray(); }
-
-	static PlayerScript Fighter(int id) { return globalValues.matchCharacters[id].GetComponent<PlayerScript>(); }
 
 	[Fact]
 	public void TouchButtonsAndStickDriveThePlayer()

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using Example;
 using GooglePlayGames;
 using Xunit;
+using static Typed;
 
 /// <summary>
 /// The Drone challenge, the time up with its continue offer, and the leaderboard at a win, run
@@ -19,16 +20,6 @@ public class DroneAndLeaderboardTests
 		Advertisement.ResetForTest();
 		PlayerPrefs.DeleteAll();
 		Host.Start(1, true);
-	}
-
-	static void Play(params string[] lines)
-	{
-		foreach (string line in lines) Host.Line(line);
-	}
-
-	static bool Shown(string name)
-	{
-		return GameObject.Find(name) != null;
 	}
 
 	/// <summary>

@@ -4,6 +4,7 @@ using System.Reflection;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Typed;
 
 /// <summary>
 /// The fights: each challenge type played through the example's scenes, then the rules they rest on.
@@ -19,11 +20,6 @@ public class FightTests
 		Host.Start(1, true);
 	}
 
-	static void Play(params string[] lines)
-	{
-		foreach (string line in lines) Host.Line(line);
-	}
-
 	/// <summary>
 	/// Types a pattern of lines ("|" between lines) until the challenge ends or the lines run out.
 	/// </summary>
@@ -33,7 +29,19 @@ public class FightTests
 		for (int i = 0; i < count && !GameObject.Find("EndPopup"); i++) Host.Line(lines[i % lines.Length]);
 	}
 
-	static PlayerScript Fighter(int id) { return globalValues.matchCharacters[id].GetComponent<PlayerScript>(); }
+	/// <summary>
+	/// The Rumble Arena with its bots still: the player and the rival face each other at a
+	/// distance, the ally out of the way behind the player.
+	/// </summary>
+	static (PlayerScript, PlayerScript) Duel(float distance)
+	{
+		Launch(3, true);
+		PlayerScript player = Fighter(0), rival = Fighter(2);
+		rival.transform.position = player.transform.position + new Vector3(distance, 0f, 0f);
+		rival.facingControl.ForceFaceLeft();
+		Fighter(1).transform.position = new Vector3(-6f, 0f, 0f);
+		return (player, rival);
+	}
 
 	static void Launch(int id, bool quietBots = false)
 	{
@@ -146,10 +154,7 @@ public class FightTests
 	[Fact]
 	public void ShieldBlocksHitsUntilItBreaks()
 	{
-		Launch(3, true);
-		PlayerScript player = Fighter(0), rival = Fighter(2);
-		rival.transform.position = player.transform.position + new Vector3(1f, 0f, 0f);
-		rival.facingControl.ForceFaceLeft();
+		(PlayerScript player, PlayerScript rival) = Duel(1f);
 		Play(Enumerable.Repeat("L", 20).ToArray());
 		Assert.True(player.IsBlocking());
 
@@ -208,11 +213,7 @@ public class FightTests
 	[Fact]
 	public void ProjectilesHitACounterTurnsOneAwayAndLightningStrikes()
 	{
-		Launch(3, true);
-		PlayerScript player = Fighter(0), rival = Fighter(2);
-		rival.transform.position = player.transform.position + new Vector3(4f, 0f, 0f);
-		rival.facingControl.ForceFaceLeft();
-		Fighter(1).transform.position = new Vector3(-6f, 0f, 0f);
+		(PlayerScript player, PlayerScript rival) = Duel(4f);
 		Play("RightArrow", "wait 10", "K", "wait 40");
 		Assert.Equal(6f, rival.myDamage, 3);
 
