@@ -24,13 +24,8 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		readonly string fullPath;
-		readonly float time;
 
-		internal AnimatorStateInfo(string fullPath, float time)
-		{
-			this.fullPath = fullPath ?? "";
-			this.time = time;
-		}
+		internal AnimatorStateInfo(string fullPath) { this.fullPath = fullPath ?? ""; }
 
 		static string Short(string path) { return path.Substring(path.LastIndexOf('.') + 1); }
 
@@ -42,9 +37,7 @@ namespace UnityEngine
 			return name == fullPath || name == Short(fullPath) || fullPath.EndsWith("." + name);
 		}
 
-		public int fullPathHash { get { return Animator.StringToHash(fullPath); } }
 		public int shortNameHash { get { return Animator.StringToHash(Short(fullPath)); } }
-		public float normalizedTime { get { return time; } }
 	}
 
 	public struct AnimatorTransitionInfo
@@ -56,7 +49,6 @@ namespace UnityEngine
 	{
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public float speed = 1f;
-		public bool applyRootMotion = true;
 
 		[NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		[NonSerialized] string state = "";
@@ -64,7 +56,6 @@ namespace UnityEngine
 
 		/// <summary>Stand-in API for the controller: root motion of this frame, in world space.</summary>
 		[NonSerialized] public Vector3 deltaPosition;
-		[NonSerialized] public Quaternion deltaRotation = Quaternion.identity;
 
 		public Vector3 rootPosition { get; private set; }
 		public Quaternion rootRotation { get; private set; }
@@ -79,7 +70,6 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) { parameters[name] = value; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public void SetTrigger(string name) { parameters[name] = true; }
-		public void ResetTrigger(string name) { parameters[name] = false; }
 
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
 		public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
@@ -98,7 +88,7 @@ namespace UnityEngine
 			stateTime = 0f;
 		}
 
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(state, stateTime); }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(state); }
 		public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) { return new AnimatorTransitionInfo(); }
 		public bool IsInTransition(int layerIndex) { return false; }
 
@@ -111,10 +101,9 @@ namespace UnityEngine
 			float dt = deltaTime * speed;
 			stateTime += dt;
 			deltaPosition = Vector3.zero;
-			deltaRotation = Quaternion.identity;
 			if (runtimeAnimatorController != null) runtimeAnimatorController.Step(this, dt);
 			rootPosition = transform.position + deltaPosition;
-			rootRotation = transform.rotation * deltaRotation;
+			rootRotation = transform.rotation;
 			bool taken = false;
 			foreach (MonoBehaviour mb in gameObject.GetComponents<MonoBehaviour>())
 			{
@@ -125,11 +114,7 @@ namespace UnityEngine
 					break;
 				}
 			}
-			if (!taken && applyRootMotion)
-			{
-				transform.position = rootPosition;
-				transform.rotation = rootRotation;
-			}
+			if (!taken) transform.position = rootPosition;
 		}
 	}
 }

@@ -28,7 +28,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material[] sharedMaterials = new Material[0];
 		[NonSerialized] Material[] instances;
 
@@ -128,14 +127,11 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float pitch = 1f;
-		public float volume = 1f;
-		public bool loop;
 		[NonSerialized] public AudioClip lastOneShot;
 		[NonSerialized] bool playing;
 
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = clip != null; }
-		public void Stop() { playing = false; }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
 	}
 
@@ -175,14 +171,10 @@ namespace UnityEngine
 		public static IEnumerable<KeyValuePair<string, object>> All { get { return values; } }
 
 		public static int GetInt(string key, int defaultValue) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static float GetFloat(string key, float defaultValue) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static void SetFloat(string key, float value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteAll() { values.Clear(); }
-		public static void Save() { }
 	}
 
 	/// <summary>

@@ -82,7 +82,6 @@ namespace UnityEngine
 			Time.time = (float)time;
 			Time.deltaTime = dt;
 			Time.unscaledDeltaTime = frameTime;
-			Time.unscaledTime += frameTime;
 
 			foreach (MonoBehaviour mb in Behaviours())
 			{
@@ -148,7 +147,7 @@ namespace UnityEngine
 			frameCount = 0;
 			time = 0;
 			fixedAccumulator = 0f;
-			Time.time = Time.unscaledTime = 0f;
+			Time.time = 0f;
 			Time.timeScale = 1f;
 			Physics.ResetState();
 			Input.SetKeys();
@@ -528,7 +527,7 @@ namespace UnityEngine
 
 		// ---- coroutines and invokes ----
 
-		internal static IEnumerator CallForRoutine(MonoBehaviour mb, string name, object value)
+		internal static IEnumerator CallForRoutine(MonoBehaviour mb, string name)
 		{
 			MethodInfo m = FindMethod(mb.GetType(), name);
 			if (m == null)
@@ -536,7 +535,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + name + "' couldn't be started!");
 				return null;
 			}
-			return Call(mb, m, value, value != null) as IEnumerator;
+			return Call(mb, m, null, false) as IEnumerator;
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
@@ -639,10 +638,8 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
-		public static float unscaledTime { get; internal set; }
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1f;
-		public static int frameCount { get { return Engine.frameCount; } }
 	}
 
 	public static class Debug

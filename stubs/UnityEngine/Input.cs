@@ -51,7 +51,6 @@ namespace UnityEngine
 
 		public static int touchCount { get { return current.Length; } }
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
-		public static Touch GetTouch(int index) { return current[index]; }
 	}
 
 	public static class RectTransformUtility

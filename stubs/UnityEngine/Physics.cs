@@ -19,8 +19,6 @@ namespace UnityEngine
 
 		public void MovePosition(Vector3 position) { transform.position = position; }
 
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (mode == ForceMode.Force) velocity += force / mass * Time.fixedDeltaTime;
@@ -83,10 +81,7 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
-
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public class Collision
@@ -94,8 +89,6 @@ namespace UnityEngine
 		public Collider collider;
 
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public struct LayerMask
@@ -161,8 +154,6 @@ namespace UnityEngine
 			ignoredLayers[layer1, layer2] = ignore;
 			ignoredLayers[layer2, layer1] = ignore;
 		}
-
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers[layer1, layer2]; }
 
 		internal static void ResetState()
 		{
@@ -311,7 +302,6 @@ namespace UnityEngine
 				hitInfo.collider = c;
 				hitInfo.distance = tMin;
 				hitInfo.point = grow == Vector3.zero ? at : c.bounds.ClosestPoint(at);
-				hitInfo.normal = -d;
 			}
 			return hitInfo.collider != null;
 		}
