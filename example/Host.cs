@@ -14,12 +14,9 @@ namespace Example
 	/// </summary>
 	public static class Host
 	{
-		static readonly List<GameObject> watched = new List<GameObject>();
-		static readonly List<Text> watchedTexts = new List<Text>();
-		static readonly List<Image> watchedImages = new List<Image>();
+		static readonly List<KeyValuePair<Object, Func<string>>> watched = new List<KeyValuePair<Object, Func<string>>>();
 		static readonly string[] effects = { "SpawnFx(Clone)", "ExplodeFx(Clone)", "ShieldBreakFx(Clone)" };
 		static readonly HashSet<GameObject> seenEffects = new HashSet<GameObject>(ReferenceEqualityComparer.Instance);
-		static readonly List<Canvas> watchedCanvases = new List<Canvas>();
 		static readonly List<Transform> watchedPanels = new List<Transform>();
 		static readonly Dictionary<Transform, Vector3> lastPlaces = new Dictionary<Transform, Vector3>();
 		static float lastTimeScale = 1f;
@@ -30,15 +27,21 @@ namespace Example
 		static string loadState = "";
 
 		/// <summary>A banner or popup whose showing and hiding is printed.</summary>
-		public static void Watch(GameObject go) { watched.Add(go); }
+		public static void Watch(GameObject go) { Watch(go, () => (go.activeInHierarchy ? "+ " : "- ") + go.name); }
+
+		/// <summary>A canvas whose turning on and off is printed.</summary>
+		public static void Watch(Canvas canvas) { Watch(canvas, () => (canvas.enabled ? "+ " : "- ") + canvas.name); }
 
 		/// <summary>A text whose changes are printed.</summary>
-		public static void Watch(Text text) { watchedTexts.Add(text); }
+		public static void Watch(Text text) { Watch(text, () => text.isActiveAndEnabled && text.text != "" ? text.name + ": " + text.text : ""); }
 
 		/// <summary>A HUD image whose sprite changes are printed.</summary>
-		public static void Watch(Image image) { watchedImages.Add(image); }
-		/// <summary>A canvas whose turning on and off is printed.</summary>
-		public static void Watch(Canvas canvas) { watchedCanvases.Add(canvas); }
+		public static void Watch(Image image)
+		{
+			Watch(image, () => image.isActiveAndEnabled && image.sprite != null ? image.transform.parent.name + " " + image.sprite.name : "");
+		}
+
+		static void Watch(Object target, Func<string> line) { watched.Add(new KeyValuePair<Object, Func<string>>(target, line)); }
 
 		/// <summary>A sliding panel whose place is printed each time it comes to rest.</summary>
 		public static void Watch(Transform panel) { watchedPanels.Add(panel); }
@@ -51,10 +54,7 @@ namespace Example
 		{
 			Engine.Reset();
 			watched.Clear();
-			watchedTexts.Clear();
-			watchedImages.Clear();
 			seenEffects.Clear();
-			watchedCanvases.Clear();
 			watchedPanels.Clear();
 			lastPlaces.Clear();
 			lastTimeScale = 1f;
@@ -202,43 +202,26 @@ namespace Example
 
 		static void Report()
 		{
-			foreach (GameObject go in watched)
+			// A change is printed, and so is what shows at first; a banner that goes with its scene
+			// is printed as hidden.
+			foreach (KeyValuePair<Object, Func<string>> watch in watched.ToArray())
 			{
-				if (go == null && shown.TryGetValue(go, out string last) && last == "+ ") Print("- " + go.name);
-			}
-			watched.RemoveAll(go => go == null);
-			watchedTexts.RemoveAll(t => t == null);
-			foreach (GameObject go in watched)
-			{
-				string state = go.activeInHierarchy ? "+ " : "- ";
-				if (!shown.TryGetValue(go, out string last) ? state == "+ " : last != state) Print(state + go.name);
-				shown[go] = state;
-			}
-			foreach (Text text in watchedTexts)
-			{
-				string value = text.isActiveAndEnabled ? text.text : "";
-				if ((shown.TryGetValue(text, out string last) ? last : "") != value && value != "") Print(text.name + ": " + value);
-				shown[text] = value;
-			}
-			watchedImages.RemoveAll(i => i == null);
-			foreach (Image image in watchedImages)
-			{
-				string sprite = image.isActiveAndEnabled && image.sprite != null ? image.sprite.name : "";
-				if ((shown.TryGetValue(image, out string last) ? last : "") != sprite && sprite != "") Print(image.transform.parent.name + " " + sprite);
-				shown[image] = sprite;
+				shown.TryGetValue(watch.Key, out string last);
+				if (watch.Key == null)
+				{
+					if (last != null && last.StartsWith("+ ")) Print("- " + last.Substring(2));
+					watched.Remove(watch);
+					continue;
+				}
+				string line = watch.Value();
+				if (line != last && line != "" && (last != null || !line.StartsWith("- "))) Print(line);
+				shown[watch.Key] = line;
 			}
 			foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
 			{
 				if (System.Array.IndexOf(effects, go.name) >= 0 && seenEffects.Add(go)) Print("* " + go.name.Replace("(Clone)", "") + " at " + go.transform.position);
 			}
 			seenEffects.RemoveWhere(go => go == null);
-			watchedCanvases.RemoveAll(c => c == null);
-			foreach (Canvas canvas in watchedCanvases)
-			{
-				string state = canvas.enabled ? "+ " : "- ";
-				if (shown.TryGetValue(canvas, out string last) && last != state) Print(state + canvas.name);
-				shown[canvas] = state;
-			}
 			watchedPanels.RemoveAll(p => p == null);
 			foreach (Transform panel in watchedPanels)
 			{
@@ -270,9 +253,9 @@ namespace Example
 			{
 				if (text.enabled && text.text != "") Console.WriteLine("  " + text.name + ": " + text.text);
 			}
-			foreach (GameObject go in watched)
+			foreach (KeyValuePair<Object, Func<string>> watch in watched)
 			{
-				if (go != null && go.activeInHierarchy) Console.WriteLine("  [" + go.name + "]");
+				if (watch.Key is GameObject go && go.activeInHierarchy) Console.WriteLine("  [" + go.name + "]");
 			}
 			Console.WriteLine("== records ==");
 			foreach (KeyValuePair<string, object> record in PlayerPrefs.All)

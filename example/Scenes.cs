@@ -196,12 +196,10 @@ namespace Example
 
 		static void Hud()
 		{
-			UI("PauseCanvas", null, 640f, 360f, 1280f, 720f).AddComponent<Canvas>();
+			GameObject pause = UI("PauseCanvas", null, 640f, 360f, 1280f, 720f);
+			Host.Watch(pause.AddComponent<Canvas>());
 			GameObject hudCanvas = UI("HudCanvas", null, 640f, 360f, 1280f, 720f);
-			hudCanvas.AddComponent<Canvas>();
-			GameObject pause = GameObject.Find("PauseCanvas");
-			Host.Watch(pause.GetComponent<Canvas>());
-			Host.Watch(hudCanvas.GetComponent<Canvas>());
+			Host.Watch(hudCanvas.AddComponent<Canvas>());
 			pause.AddComponent<ChallengeFinished>().hideTheseImages = new[] { UI("PauseButton", pause, 1220f, 680f, 60f, 60f).AddComponent<Image>() };
 			GameObject hudObject = UI("HudController", hudCanvas, 640f, 660f, 1280f, 100f);
 			HudController hud = hudObject.AddComponent<HudController>();
@@ -281,8 +279,7 @@ namespace Example
 		static void Controls()
 		{
 			GameObject buttonsCanvas = UI("ButtonsCanvas", null, 640f, 360f, 1280f, 720f);
-			buttonsCanvas.AddComponent<Canvas>();
-			Host.Watch(buttonsCanvas.GetComponent<Canvas>());
+			Host.Watch(buttonsCanvas.AddComponent<Canvas>());
 			GameObject pad = UI("TouchPadControls", buttonsCanvas, 640f, 100f, 1280f, 200f);
 			pad.AddComponent<JoystickController>();
 			pad.AddComponent<AdaptScaleToDevice>();

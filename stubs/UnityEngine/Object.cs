@@ -56,7 +56,6 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool isAsset;
 		internal bool inScene;
 		internal bool kept;
 		bool m_Active = true;
@@ -69,12 +68,11 @@ namespace UnityEngine
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
-			isAsset = Engine.buildingAssets;
 			Transform t = Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform();
 			t.gameObject = this;
 			transform = t;
 			this.components.Add(t);
-			if (!isAsset) Engine.Register(this);
+			if (!Engine.buildingAssets) Engine.Register(this);
 			foreach (Type type in components)
 			{
 				if (!typeof(Transform).IsAssignableFrom(type)) AddComponent(type);
