@@ -1,6 +1,7 @@
 // Stand-in for the engine's social API (UnityEngine.Social, UnityEngine.SocialPlatforms) and for
 // Google Play Games (GooglePlayGames.PlayGamesPlatform): nobody is signed in and a sign-in is
-// refused, unless a test's own call accepts it. Signed in, reported scores are kept per board.
+// refused, unless a test's own call accepts it. Signed in, the local user's best (highest) score
+// is kept per board, the user being the one player of each board reported to.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -62,27 +63,23 @@ namespace UnityEngine
 			public IScore localUserScore { get; private set; }
 
 			/// <summary>
-			/// Ranks the local user's best (highest) score among the scores kept for the board.
+			/// Ranks the board's players, those who reported to it: here the local user alone.
 			/// </summary>
 			public void LoadScores(Action<bool> callback)
 			{
-				if (!user.authenticated || !boards.TryGetValue(id ?? "", out List<long> kept) || kept.Count == 0)
+				if (!user.authenticated || !boards.TryGetValue(id ?? "", out long best))
 				{
 					callback(false);
 					return;
 				}
-				long best = long.MinValue;
-				foreach (long s in kept) best = Math.Max(best, s);
-				int better = 0;
-				foreach (long s in kept) if (s > best) better++;
-				localUserScore = new Score { rank = better + 1, value = best };
-				maxRange = (uint)kept.Count;
+				localUserScore = new Score { rank = 1, value = best };
+				maxRange = 1;
 				callback(true);
 			}
 		}
 
 		static readonly LocalUser user = new LocalUser();
-		static readonly Dictionary<string, List<long>> boards = new Dictionary<string, List<long>>();
+		static readonly Dictionary<string, long> boards = new Dictionary<string, long>();
 
 		public static ILocalUser localUser { get { return user; } }
 
@@ -99,11 +96,7 @@ namespace UnityEngine
 
 		public static void ReportScore(long score, string board, Action<bool> callback)
 		{
-			if (user.authenticated)
-			{
-				if (!boards.ContainsKey(board ?? "")) boards[board ?? ""] = new List<long>();
-				boards[board ?? ""].Add(score);
-			}
+			if (user.authenticated) boards[board ?? ""] = boards.TryGetValue(board ?? "", out long best) ? Math.Max(best, score) : score;
 			callback(user.authenticated);
 		}
 	}
