@@ -200,7 +200,6 @@ namespace Example
 			Host.Watch(pause.AddComponent<Canvas>());
 			GameObject hudCanvas = UI("HudCanvas", null, 640f, 360f, 1280f, 720f);
 			Host.Watch(hudCanvas.AddComponent<Canvas>());
-			pause.AddComponent<ChallengeFinished>().hideTheseImages = new[] { UI("PauseButton", pause, 1220f, 680f, 60f, 60f).AddComponent<Image>() };
 			GameObject hudObject = UI("HudController", hudCanvas, 640f, 660f, 1280f, 100f);
 			HudController hud = hudObject.AddComponent<HudController>();
 			hud.portraitSpriteArray = Sprites("portrait", 4);
