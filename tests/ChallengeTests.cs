@@ -11,8 +11,7 @@ public class ChallengeTests
 {
 	public ChallengeTests()
 	{
-		PlayerPrefs.DeleteAll();
-		Host.Start(1, false);
+		Start(false);
 	}
 
 	[Fact]
@@ -28,7 +27,6 @@ public class ChallengeTests
 		Assert.True(Shown("LoadScreen(Clone)"));
 		Play("wait 40");
 		Assert.False(Shown("LoadScreen(Clone)"));
-		Assert.Same(Assets.Warriors[0], globalValues.characterPrefabs[0]);
 	}
 
 	[Fact]

@@ -12,8 +12,7 @@ public class ControlTests
 {
 	public ControlTests()
 	{
-		PlayerPrefs.DeleteAll();
-		Host.Start(1, true);
+		Start(true);
 	}
 
 	[Fact]

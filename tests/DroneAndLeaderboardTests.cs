@@ -16,10 +16,7 @@ public class DroneAndLeaderboardTests
 {
 	public DroneAndLeaderboardTests()
 	{
-		Social.ResetForTest();
-		Advertisement.ResetForTest();
-		PlayerPrefs.DeleteAll();
-		Host.Start(1, true);
+		Start(true);
 	}
 
 	/// <summary>

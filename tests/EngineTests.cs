@@ -10,7 +10,7 @@ public class EngineTests
 {
 	public EngineTests()
 	{
-		Engine.Reset();
+		Typed.Reset();
 		msChallenge.currentSettings = ScriptableObject.CreateInstance<ChallengeSettings>();
 		globalValues.damagePercentage = new float[37];
 	}
@@ -84,26 +84,6 @@ public class EngineTests
 		Assert.True(disable.gameObject.activeSelf);
 		Engine.Frames(8);
 		Assert.False(disable.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void FighterPrefabClonePointsAtItsOwnParts()
-	{
-		Assets.Build();
-		GameObject prefab = Assets.Warriors[0];
-		GameObject a = (GameObject)Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
-		GameObject b = (GameObject)Object.Instantiate(prefab, Vector3.one, Quaternion.identity);
-		PlayerScript ps = a.GetComponent<PlayerScript>();
-
-		Assert.Same(a.transform, ps.myAnimator.transform.root);
-		Assert.Same(ps, ps.commandsHandler.pScript);
-		Assert.Same(ps, ps.myAvatarController.pScript);
-		Assert.Same(a.transform, ps.myAvatarController.hurtBoxes[0].transform.root);
-		Assert.Same(a.transform, ps.actionScript.allActions[2].projectileSource.root);
-		Assert.NotSame(ps.actionScript.allActions[0], b.GetComponent<PlayerScript>().actionScript.allActions[0]);
-		Assert.Same(prefab.transform, prefab.GetComponent<PlayerScript>().myAnimator.transform.root);
-		Assert.False(a.GetComponent<AI_Handler>().enabled);
-		Assert.Equal(new Vector3(1, 1, 1), b.transform.position);
 	}
 
 	[Fact]

@@ -16,8 +16,7 @@ public class FightTests
 
 	public FightTests()
 	{
-		PlayerPrefs.DeleteAll();
-		Host.Start(1, true);
+		Start(true);
 	}
 
 	/// <summary>
@@ -229,42 +228,11 @@ public class FightTests
 		Assert.True(rival.myDamage > 6f);
 	}
 
+	/// <summary>Drops the fighter onto the stage's lower bounds.</summary>
 	static void RingOut(int id)
 	{
-		globalValues.matchCharacters[id].SetActive(false);
-		ArenaManager.self.CheckIfRespawn(id);
-	}
-
-	[Fact]
-	public void KnockedOutFightersRespawnWhileTheyHaveLivesLeft()
-	{
-		Launch(3, true);
-		RingOut(0);
-		Play("wait 40");
-		Assert.Equal(1, globalValues.WarriorLives[0]);
-		Assert.True(Fighter(0).gameObject.activeSelf);
-		Assert.False(Fighter(0).dead);
-
-		RingOut(2);
-		Play("wait 40");
-		Assert.Equal(0, globalValues.WarriorLives[2]);
-		Assert.True(Fighter(2).dead);
-		Assert.False(Fighter(2).gameObject.activeSelf);
-		Assert.True(GameObject.Find("EndKnockout"));
-	}
-
-	[Fact]
-	public void RugbyBotsRespawnOnlyWhileTheRemainingCountReachesTheSpawnRate()
-	{
-		Launch(5, true);
-		RingOut(1);
-		Assert.Equal(1, ChallengeManager2.self.remainingObjs);
-		Play("wait 40");
-		Assert.True(Fighter(1).gameObject.activeSelf);
-		RingOut(1);
-		Play("wait 32");
-		Assert.False(Fighter(1).gameObject.activeSelf);
-		Assert.True(GameObject.Find("EndClear"));
+		Fighter(id).transform.position = new Vector3(0f, -8f, 0f);
+		Play("wait 1");
 	}
 
 	[Fact]

@@ -7,7 +7,7 @@ public class RuleTests
 {
 	public RuleTests()
 	{
-		Engine.Reset();
+		Typed.Reset();
 	}
 
 	static PlayerScript Fighter()
