@@ -1,8 +1,8 @@
 // Stand-in for the GameKit plug-in's types (GK_*), for the iOS leaderboard path that nothing calls
 // here: types only.
-public enum GK_TimeSpan { TODAY, WEEK, ALL_TIME }
+public enum GK_TimeSpan { ALL_TIME }
 
-public enum GK_CollectionType { FRIENDS, GLOBAL }
+public enum GK_CollectionType { GLOBAL }
 
 public class GK_Score
 {

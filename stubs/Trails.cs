@@ -6,11 +6,9 @@ namespace Xft
 {
 	public class XWeaponTrail : MonoBehaviour
 	{
-		public bool isActive;
+		public void Activate() { }
 
-		public void Activate() { isActive = true; }
-
-		public void StopSmoothly(float fadeTime) { isActive = false; }
+		public void StopSmoothly(float fadeTime) { }
 	}
 }
 

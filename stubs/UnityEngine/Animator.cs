@@ -64,7 +64,7 @@ namespace UnityEngine
 		public string currentState { get { return state; } }
 		public float timeInState { get { return stateTime; } }
 
-		public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
+		internal static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
 
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }

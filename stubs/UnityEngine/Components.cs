@@ -13,7 +13,7 @@ namespace UnityEngine
 
 		public Material(string name) { this.name = name; }
 
-		public Material(Material source)
+		internal Material(Material source)
 		{
 			name = source.name;
 			foreach (KeyValuePair<string, float> p in source.floats) floats[p.Key] = p.Value;
@@ -21,9 +21,7 @@ namespace UnityEngine
 		}
 
 		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
 		public void SetColor(string name, Color value) { colors[name] = value; }
-		public Color GetColor(string name) { return colors.TryGetValue(name, out Color v) ? v : Color.clear; }
 	}
 
 	public class Renderer : Component
@@ -63,12 +61,7 @@ namespace UnityEngine
 
 	public class Mesh : Object
 	{
-		public Mesh[] combined = new Mesh[0];
-
-		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes)
-		{
-			combined = Array.ConvertAll(combine, c => c.mesh);
-		}
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) { }
 	}
 
 	public struct CombineInstance
@@ -81,7 +74,7 @@ namespace UnityEngine
 		public Mesh sharedMesh;
 	}
 
-	public enum LightShadows { None, Hard, Soft }
+	public enum LightShadows { None, Soft }
 
 	public class Light : Behaviour
 	{
@@ -127,12 +120,8 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float pitch = 1f;
-		[NonSerialized] public AudioClip lastOneShot;
-		[NonSerialized] bool playing;
-
-		public bool isPlaying { get { return playing; } }
-		public void Play() { playing = clip != null; }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
+		public void Play() { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	public class Sprite : Object
@@ -152,12 +141,8 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
-
-		/// <summary>Stand-in API: the host registers an asset under a Resources path.</summary>
-		public static void Register(string path, Object asset) { assets[path] = asset; }
-
-		public static Object Load(string path) { return assets.TryGetValue(path, out Object a) ? a : null; }
+		/// <summary>No asset is held under a Resources path here.</summary>
+		public static Object Load(string path) { return null; }
 	}
 
 	/// <summary>

@@ -12,7 +12,7 @@ namespace UnityEngine
 	public static class Engine
 	{
 		/// <summary>Unscaled length of one frame in seconds.</summary>
-		public static float frameTime = 1f / 60f;
+		const float frameTime = 1f / 60f;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static bool buildingAssets;
@@ -37,7 +37,7 @@ namespace UnityEngine
 			public float time;
 		}
 
-		public static string sceneName { get; private set; } = "";
+		internal static string sceneName { get; private set; } = "";
 
 		/// <summary>Called with the scene's name after each load.</summary>
 		public static event Action<string> sceneLoaded;
@@ -657,7 +657,7 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, LinuxEditor = 16 }
 
 	/// <summary>
 	/// The stand-in plays the editor.

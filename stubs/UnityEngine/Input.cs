@@ -6,13 +6,11 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		Escape = 27, Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, I = 105, J, K, L, P = 112,
 		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
@@ -35,7 +33,7 @@ namespace UnityEngine
 
 		internal static void EndFrame() { last = new HashSet<KeyCode>(held); }
 
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
+		static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !last.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !held.Contains(key) && last.Contains(key); }
 

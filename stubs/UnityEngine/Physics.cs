@@ -5,12 +5,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Impulse = 1, VelocityChange = 2 }
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public float mass = 1f;
 		public bool useGravity = true;
 		public bool isKinematic;
 		public bool freezeRotation;
@@ -19,13 +18,8 @@ namespace UnityEngine
 
 		public void MovePosition(Vector3 position) { transform.position = position; }
 
-		public void AddForce(Vector3 force, ForceMode mode)
-		{
-			if (mode == ForceMode.Force) velocity += force / mass * Time.fixedDeltaTime;
-			else if (mode == ForceMode.Acceleration) velocity += force * Time.fixedDeltaTime;
-			else if (mode == ForceMode.Impulse) velocity += force / mass;
-			else velocity += force;
-		}
+		/// <summary>The mass is 1, so an impulse changes the velocity as much as a velocity change.</summary>
+		public void AddForce(Vector3 force, ForceMode mode) { velocity += force; }
 	}
 
 	public class Collider : Component
@@ -50,7 +44,7 @@ namespace UnityEngine
 		{
 			if (!live) Physics.Forget(this);
 		}
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+		internal Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
@@ -84,19 +78,14 @@ namespace UnityEngine
 		public float distance;
 	}
 
-	public class Collision
-	{
-		public Collider collider;
-
-		public GameObject gameObject { get { return collider.gameObject; } }
-	}
+	public class Collision { }
 
 	public struct LayerMask
 	{
 		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI",
 			"", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
 
-		public int value;
+		int value;
 
 		public static implicit operator int(LayerMask mask) { return mask.value; }
 		public static implicit operator LayerMask(int intVal) { return new LayerMask { value = intVal }; }
@@ -105,8 +94,6 @@ namespace UnityEngine
 		/// Stand-in API: the host names its layers, as the project's tag manager would.
 		/// </summary>
 		public static void DefineLayer(int layer, string layerName) { names[layer] = layerName; }
-
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] : ""; }
 
 		public static int NameToLayer(string layerName)
 		{
@@ -228,8 +215,8 @@ namespace UnityEngine
 				}
 				else
 				{
-					Send(a, "OnCollisionEnter", new Collision { collider = b });
-					if (Live(b)) Send(b, "OnCollisionEnter", new Collision { collider = a });
+					Send(a, "OnCollisionEnter", new Collision());
+					if (Live(b)) Send(b, "OnCollisionEnter", new Collision());
 				}
 			}
 		}
