@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 
 /// <summary>
@@ -65,5 +66,60 @@ public class VictoryMenuController : MonoBehaviour
 		RankLoading.SetActive(false);
 		rankText.text = rank + " / " + maxRange;
 		rankText.gameObject.SetActive(true);
+	}
+
+	/// <summary>
+	/// The continue offer's decline button: the popup closes and the challenge ends as it would
+	/// have.
+	/// </summary>
+	public void declineSaveMe()
+	{
+		saveMePopup.SetActive(false);
+	}
+
+	/// <summary>
+	/// The continue offer's accept button: the rewarded ad plays, and the challenge goes on once it
+	/// has finished.
+	/// </summary>
+	public void acceptSaveMe()
+	{
+		ShowOptions options = new ShowOptions();
+		options.resultCallback = onSaveMeAdResult;
+		Advertisement.Show("rewardedVideo", options);
+	}
+
+	/// <summary>
+	/// A finished ad is the one continue of the match: after time up the time limit starts afresh,
+	/// the run's time so far kept in firstTimeTry; after the last fall one more life pays for that
+	/// fall. The end banner goes and the stopwatch runs again. Any other result leaves the offer up.
+	/// </summary>
+	void onSaveMeAdResult(ShowResult result)
+	{
+		if (result != ShowResult.Finished)
+		{
+			return;
+		}
+		AdWatched = true;
+		ChallengeManager2 challenge = ChallengeManager2.self;
+		if (challenge.IsTimeUp())
+		{
+			challenge.firstTimeTry += challenge.stopwatch.activeTime;
+			challenge.stopwatch.activeTime = 0f;
+		}
+		else
+		{
+			globalValues.WarriorLives[0]++;
+		}
+		MatchStopCanvas banners = MatchStopCanvas.self;
+		banners.GetComponent<Canvas>().enabled = false;
+		foreach (GameObject banner in new[] { banners.EndFail, banners.EndClear, banners.EndKnockout, banners.EndTimeUp })
+		{
+			if (banner)
+			{
+				banner.SetActive(false);
+			}
+		}
+		challenge.stopwatch.Play();
+		saveMePopup.SetActive(false);
 	}
 }
