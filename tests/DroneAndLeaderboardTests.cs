@@ -81,7 +81,7 @@ public class DroneAndLeaderboardTests
 	}
 
 	[Fact]
-	public void TimeUpWithAReadyAdOffersToContinueWithTheGameFrozenUntilThePopupCloses()
+	public void TimeUpWithAReadyAdOffersToContinueWithTheGameFrozenUntilTheOfferIsTurnedDown()
 	{
 		Advertisement.MakeReadyForTest("rewardedVideo");
 		Play("call Challenges LaunchChallenge 1", "wait 3700");
@@ -90,14 +90,28 @@ public class DroneAndLeaderboardTests
 		Play("wait 300");
 		Assert.False(Shown("EndPopup"));
 
-		VictoryMenuController.self.saveMePopup.SetActive(false);
-		Play("wait 200");
+		Play("call PopupCanvas declineSaveMe", "wait 200");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(Shown("DefeatTitle"));
 	}
 
 	[Fact]
-	public void ARingOutOnTheLastLifeWithAReadyAdOffersToContinueBeforeTheLoss()
+	public void TheContinueTakenAtTimeUpGivesTheTimeAfreshKeepingTheRunsTimeAndComesOnce()
+	{
+		Advertisement.MakeReadyForTest("rewardedVideo");
+		Play("call Challenges LaunchChallenge 1", "wait 3700", "call PopupCanvas acceptSaveMe", "wait 60");
+		Assert.False(Shown("SaveMePopup"));
+		Assert.False(Shown("EndTimeUp"));
+		Assert.False(ChallengeManager2.self.stopwatch.stopped);
+
+		Play("wait 3900");
+		Assert.False(Shown("SaveMePopup"));
+		Assert.True(Shown("DefeatTitle"));
+		Assert.StartsWith("02:00", GameObject.Find("EndTime").GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void TheContinueTakenOnTheLastLifeGivesOneMoreLifeAndComesOnce()
 	{
 		Advertisement.MakeReadyForTest("rewardedVideo");
 		Play("call Challenges LaunchChallenge 4", "wait 180");
@@ -106,11 +120,13 @@ public class DroneAndLeaderboardTests
 		Play("wait 30");
 		Assert.True(Shown("SaveMePopup"));
 		Assert.Equal(0f, Time.timeScale);
-		Assert.Equal(1, globalValues.WarriorLives[0]);
 
-		VictoryMenuController.self.saveMePopup.SetActive(false);
+		Play("call PopupCanvas acceptSaveMe", "wait 200");
+		Assert.Equal(1, globalValues.WarriorLives[0]);
+		Assert.False(Shown("EndFail"));
+		for (int i = 0; i < 400 && !Shown("EndFail"); i++) Play(i % 20 == 0 ? "LeftArrow I" : "LeftArrow");
 		Play("wait 200");
-		Assert.Equal(0, globalValues.WarriorLives[0]);
+		Assert.False(Shown("SaveMePopup"));
 		Assert.True(Shown("DefeatTitle"));
 	}
 
