@@ -50,7 +50,7 @@ namespace Example
 		/// A new session: the engine's settings and the editor's switches, the assets, the scenes,
 		/// then the menu.
 		/// </summary>
-		public static void Start(int seed, bool unlockAll, bool logHits = false)
+		public static void Start(int seed, bool unlockAll, bool logHits = false, bool logAi = false)
 		{
 			Engine.Reset();
 			watched.Clear();
@@ -69,6 +69,7 @@ namespace Example
 			RASettings.EnableJoystickInEditor = true;
 			RASettings.UnlockEveryChallenge = unlockAll;
 			RASettings.LogHurtHitBoxes = logHits;
+			RASettings.LogAi = logAi;
 			RASettings.HideHudOnStart = false;
 			Assets.Build();
 			Scenes.Register();

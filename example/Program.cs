@@ -5,23 +5,24 @@ namespace Example
 	/// <summary>
 	/// Plays the game in the console: one frame (1/60 s) per line typed on standard input.
 	/// Options: --seed N for Random (1 by default), --unlock-all to set
-	/// RASettings.UnlockEveryChallenge and --log-hits RASettings.LogHurtHitBoxes, as a tester in the
-	/// editor would; --hide-hud sets RASettings.HideHudOnStart.
+	/// RASettings.UnlockEveryChallenge, --log-hits RASettings.LogHurtHitBoxes and --log-ai
+	/// RASettings.LogAi, as a tester in the editor would; --hide-hud sets RASettings.HideHudOnStart.
 	/// </summary>
 	public static class Program
 	{
 		public static int Main(string[] args)
 		{
 			int seed = 1;
-			bool unlockAll = false, logHits = false, hideHud = false;
+			bool unlockAll = false, logHits = false, logAi = false, hideHud = false;
 			for (int i = 0; i < args.Length; i++)
 			{
 				if (args[i] == "--seed" && i + 1 < args.Length) seed = int.Parse(args[++i]);
 				else if (args[i] == "--unlock-all") unlockAll = true;
 				else if (args[i] == "--log-hits") logHits = true;
+				else if (args[i] == "--log-ai") logAi = true;
 				else if (args[i] == "--hide-hud") hideHud = true;
 			}
-			Host.Start(seed, unlockAll, logHits);
+			Host.Start(seed, unlockAll, logHits, logAi);
 			RASettings.HideHudOnStart = hideHud;
 			string line;
 			while ((line = Console.In.ReadLine()) != null)
