@@ -35,10 +35,10 @@ namespace Example
 		/// <summary>A text whose changes are printed.</summary>
 		public static void Watch(Text text) { Watch(text, () => text.isActiveAndEnabled && text.text != "" ? text.name + ": " + text.text : ""); }
 
-		/// <summary>A HUD image whose sprite changes are printed.</summary>
+		/// <summary>A HUD portrait's image whose sprite changes are printed.</summary>
 		public static void Watch(Image image)
 		{
-			Watch(image, () => image.isActiveAndEnabled && image.sprite != null ? image.transform.parent.name + " " + image.sprite.name : "");
+			Watch(image, () => image.isActiveAndEnabled && image.sprite != null ? image.GetComponentInParent<PortraitView>().name + " " + image.sprite.name : "");
 		}
 
 		static void Watch(Object target, Func<string> line) { watched.Add(new KeyValuePair<Object, Func<string>>(target, line)); }

@@ -210,7 +210,7 @@ namespace Example
 				GameObject portrait = UI("Portrait" + i, hudObject, 200f + 300f * i, 660f, 250f, 80f);
 				Host.Watch(UI("hpbar", portrait, 0f, 0f, 100f, 20f).AddComponent<Image>());
 				Host.Watch(UI("damagehp", portrait, 0f, 0f, 100f, 20f).AddComponent<Image>());
-				UI("portrait", UI("Mask", portrait, 0f, 0f, 80f, 80f), 0f, 0f, 80f, 80f).AddComponent<Image>();
+				Host.Watch(UI("portrait", UI("Mask", portrait, 0f, 0f, 80f, 80f), 0f, 0f, 80f, 80f).AddComponent<Image>());
 				Label("playerLabel", portrait);
 				PortraitView view = portrait.AddComponent<PortraitView>();
 				view.healthLevels = Sprites("lives", 6);
