@@ -48,9 +48,9 @@ namespace Example
 
 		/// <summary>
 		/// A new session: the engine's settings and the editor's switches, the assets, the scenes,
-		/// then the menu.
+		/// then the menu or the scene named.
 		/// </summary>
-		public static void Start(int seed, bool unlockAll, bool logHits = false, bool logAi = false)
+		public static void Start(int seed, bool unlockAll, bool logHits = false, bool logAi = false, string scene = "Menu")
 		{
 			Engine.Reset();
 			watched.Clear();
@@ -73,7 +73,7 @@ namespace Example
 			RASettings.HideHudOnStart = false;
 			Assets.Build();
 			Scenes.Register();
-			Engine.LoadScene("Menu");
+			Engine.LoadScene(scene);
 			Report();
 		}
 

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 namespace Example
 {
 	/// <summary>
-	/// The project's scenes, built in code and registered by name: the menu and the arenas that the
-	/// challenges' stageName names.
+	/// The project's scenes, built in code and registered by name: the menu, the arenas that the
+	/// challenges' stageName names, and the HUD's test scene.
 	/// </summary>
 	public static class Scenes
 	{
@@ -16,6 +16,7 @@ namespace Example
 			Engine.RegisterScene("TargetStage", () => Arena(true));
 			Engine.RegisterScene("Stage", () => Arena(false));
 			Engine.RegisterScene("Sandbox", Sandbox);
+			Engine.RegisterScene("HudTest", HudTest);
 		}
 
 		static GameObject Obj(string name, Vector3 position, params Type[] components)
@@ -171,8 +172,7 @@ namespace Example
 		/// <summary>
 		/// The sandbox: the arena, where a plain ChallengeManager2 spawns the settings' warriors
 		/// (the General type adds no manager), the warrior buttons' SandboxController that shows
-		/// one at the spawn spot, a trigger there that tells when a fighter stands on it, and the
-		/// HUD's test controls.
+		/// one at the spawn spot, and a trigger there that tells when a fighter stands on it.
 		/// </summary>
 		static void Sandbox()
 		{
@@ -186,8 +186,19 @@ namespace Example
 			Assets.Box(spot, Vector3.zero, new Vector3(1f, 2f, 2f), true);
 			spot.AddComponent<DetectPlayer>();
 			sandbox.spawnSpot = spot.transform;
+		}
 
-			GameObject test = UI("TestHud", ui, 100f, 400f, 200f, 200f);
+		/// <summary>
+		/// The HUD's test scene: the portraits, and TestHudController with its controls for slot 0
+		/// (scrollbars for damage and lives, a slider for the portrait; the visibility toggle's
+		/// event hands it a bool). Slot 0's showing and hiding is printed.
+		/// </summary>
+		static void HudTest()
+		{
+			GameObject canvas = UI("HudCanvas", null, 640f, 360f, 1280f, 720f);
+			canvas.AddComponent<Canvas>();
+			Host.Watch(Portraits(UI("HudController", canvas, 640f, 660f, 1280f, 100f)).portraits[0].gameObject);
+			GameObject test = UI("TestHud", canvas, 100f, 400f, 200f, 200f);
 			test.AddComponent<TestHudController>();
 			UI("DamageControl", test, 100f, 460f, 180f, 20f).AddComponent<Scrollbar>();
 			UI("LivesControl", test, 100f, 400f, 180f, 20f).AddComponent<Scrollbar>();
@@ -202,21 +213,7 @@ namespace Example
 			Host.Watch(hudCanvas.AddComponent<Canvas>());
 			pause.AddComponent<ChallengeFinished>().hideTheseImages = new[] { UI("PauseButton", pause, 1220f, 680f, 60f, 60f).AddComponent<Image>() };
 			GameObject hudObject = UI("HudController", hudCanvas, 640f, 660f, 1280f, 100f);
-			HudController hud = hudObject.AddComponent<HudController>();
-			hud.portraitSpriteArray = Sprites("portrait", 4);
-			hud.portraits = new PortraitView[4];
-			for (int i = 0; i < 4; i++)
-			{
-				GameObject portrait = UI("Portrait" + i, hudObject, 200f + 300f * i, 660f, 250f, 80f);
-				Host.Watch(UI("hpbar", portrait, 0f, 0f, 100f, 20f).AddComponent<Image>());
-				Host.Watch(UI("damagehp", portrait, 0f, 0f, 100f, 20f).AddComponent<Image>());
-				Host.Watch(UI("portrait", UI("Mask", portrait, 0f, 0f, 80f, 80f), 0f, 0f, 80f, 80f).AddComponent<Image>());
-				Label("playerLabel", portrait);
-				PortraitView view = portrait.AddComponent<PortraitView>();
-				view.healthLevels = Sprites("lives", 6);
-				view.hpSprite = Sprites("damage", 24);
-				hud.portraits[i] = view;
-			}
+			HudController hud = Portraits(hudObject);
 			GameObject remaining = UI("RemainingCount", hudObject, 640f, 600f, 200f, 60f);
 			UI("RemainingImage", remaining, 600f, 600f, 40f, 40f).AddComponent<Image>();
 			remaining.AddComponent<RemainingView>().remainingItems = Sprites("remaining", 3);
@@ -258,6 +255,29 @@ namespace Example
 			ShakeFor shake = banners.EndFail.AddComponent<ShakeFor>();
 			shake.Duration = 0.5f;
 			shake.Amplitude = 10f;
+		}
+
+		/// <summary>
+		/// The HudController on hudObject with its four portraits, whose sprites are watched.
+		/// </summary>
+		static HudController Portraits(GameObject hudObject)
+		{
+			HudController hud = hudObject.AddComponent<HudController>();
+			hud.portraitSpriteArray = Sprites("portrait", 4);
+			hud.portraits = new PortraitView[4];
+			for (int i = 0; i < 4; i++)
+			{
+				GameObject portrait = UI("Portrait" + i, hudObject, 200f + 300f * i, 660f, 250f, 80f);
+				Host.Watch(UI("hpbar", portrait, 0f, 0f, 100f, 20f).AddComponent<Image>());
+				Host.Watch(UI("damagehp", portrait, 0f, 0f, 100f, 20f).AddComponent<Image>());
+				Host.Watch(UI("portrait", UI("Mask", portrait, 0f, 0f, 80f, 80f), 0f, 0f, 80f, 80f).AddComponent<Image>());
+				Label("playerLabel", portrait);
+				PortraitView view = portrait.AddComponent<PortraitView>();
+				view.healthLevels = Sprites("lives", 6);
+				view.hpSprite = Sprites("damage", 24);
+				hud.portraits[i] = view;
+			}
+			return hud;
 		}
 
 		/// <summary>

@@ -1,12 +1,13 @@
 using System.Linq;
 using Example;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static Typed;
 
 /// <summary>
-/// Touch controls, camera views, the sandbox and the menu panels through the example, and the
-/// rules they rest on.
+/// Touch controls, camera views, the sandbox, the HUD's test scene and the menu panels through the
+/// example, and the rules they rest on.
 /// </summary>
 public class ControlTests
 {
@@ -82,6 +83,18 @@ public class ControlTests
 		Assert.True(wukong.transform.position.x > 1f);
 		Play("wait 30");
 		Assert.InRange(Camera.main.transform.position.x - wukong.transform.position.x, -0.1f, 0.1f);
+	}
+
+	[Fact]
+	public void HudTestSceneControlsSetAndHideSlotZero()
+	{
+		Host.Start(1, false, scene: "HudTest");
+		Play("", "call TestHud OnDamageControlValueChange DamageControl=0.5", "call TestHud OnPortraitControlValueChange PortraitControl=2");
+		Transform slot = GameObject.Find("Portrait0").transform;
+		Assert.Equal("damage8", slot.Find("damagehp").GetComponent<Image>().sprite.name);
+		Assert.Equal("portrait2", slot.Find("Mask/portrait").GetComponent<Image>().sprite.name);
+		Play("call TestHud OnEnableToggle false");
+		Assert.False(Shown("Portrait0"));
 	}
 
 	[Fact]
