@@ -41,6 +41,9 @@ namespace Example
 			Watch(image, () => image.isActiveAndEnabled && image.sprite != null ? image.GetComponentInParent<PortraitView>().name + " " + image.sprite.name : "");
 		}
 
+		/// <summary>A music source whose track is printed as it starts.</summary>
+		public static void Watch(AudioSource music) { Watch(music, () => music.isPlaying ? "music " + music.clip.name : ""); }
+
 		static void Watch(Object target, Func<string> line) { watched.Add(new KeyValuePair<Object, Func<string>>(target, line)); }
 
 		/// <summary>A sliding panel whose place is printed each time it comes to rest.</summary>

@@ -162,6 +162,7 @@ namespace Example
 			PlayMusic music = Obj("Music", Vector3.zero, typeof(AudioSource)).AddComponent<PlayMusic>();
 			music.tracks = new AudioClip[7];
 			for (int i = 0; i < music.tracks.Length; i++) music.tracks[i] = new AudioClip("track" + i);
+			Host.Watch(music.GetComponent<AudioSource>());
 			Obj("FxManager", Vector3.zero).AddComponent<FxManager>().FxShieldBreak = Assets.ShieldBreak;
 
 			Hud();
