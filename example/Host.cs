@@ -35,11 +35,14 @@ namespace Example
 		/// <summary>A text whose changes are printed.</summary>
 		public static void Watch(Text text) { Watch(text, () => text.isActiveAndEnabled && text.text != "" ? text.name + ": " + text.text : ""); }
 
-		/// <summary>A HUD image whose sprite changes are printed.</summary>
+		/// <summary>A HUD portrait's image whose sprite changes are printed.</summary>
 		public static void Watch(Image image)
 		{
-			Watch(image, () => image.isActiveAndEnabled && image.sprite != null ? image.transform.parent.name + " " + image.sprite.name : "");
+			Watch(image, () => image.isActiveAndEnabled && image.sprite != null ? image.GetComponentInParent<PortraitView>().name + " " + image.sprite.name : "");
 		}
+
+		/// <summary>A music source whose track is printed as it starts.</summary>
+		public static void Watch(AudioSource music) { Watch(music, () => music.isPlaying ? "music " + music.clip.name : ""); }
 
 		static void Watch(Object target, Func<string> line) { watched.Add(new KeyValuePair<Object, Func<string>>(target, line)); }
 
@@ -48,9 +51,9 @@ namespace Example
 
 		/// <summary>
 		/// A new session: the engine's settings and the editor's switches, the assets, the scenes,
-		/// then the menu.
+		/// then the menu or the scene named.
 		/// </summary>
-		public static void Start(int seed, bool unlockAll, bool logHits = false)
+		public static void Start(int seed, bool unlockAll, bool logHits = false, bool logAi = false, string scene = "Menu")
 		{
 			Engine.Reset();
 			watched.Clear();
@@ -69,10 +72,11 @@ namespace Example
 			RASettings.EnableJoystickInEditor = true;
 			RASettings.UnlockEveryChallenge = unlockAll;
 			RASettings.LogHurtHitBoxes = logHits;
+			RASettings.LogAi = logAi;
 			RASettings.HideHudOnStart = false;
 			Assets.Build();
 			Scenes.Register();
-			Engine.LoadScene("Menu");
+			Engine.LoadScene(scene);
 			Report();
 		}
 

@@ -120,7 +120,10 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float pitch = 1f;
-		public void Play() { }
+		[NonSerialized] bool playing;
+
+		public bool isPlaying { get { return playing; } }
+		public void Play() { playing = clip != null; }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 

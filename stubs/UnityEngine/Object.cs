@@ -198,7 +198,7 @@ namespace UnityEngine
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-		internal T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
+		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
 
 		/// <summary>
 		/// Called by the engine when the component starts or stops being live (enabled on an
