@@ -1,5 +1,6 @@
 // Stand-in for the weapon and support trail renderers (Xft.XWeaponTrail,
-// PigeonCoopToolkit.Effects.Trails.TrailRenderer_Base): components that record what they are told.
+// PigeonCoopToolkit.Effects.Trails.TrailRenderer_Base): components that take their calls and draw
+// nothing.
 using UnityEngine;
 
 namespace Xft

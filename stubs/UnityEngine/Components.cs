@@ -8,20 +8,11 @@ namespace UnityEngine
 {
 	public class Material : Object
 	{
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-
 		public Material(string name) { this.name = name; }
 
-		internal Material(Material source)
-		{
-			name = source.name;
-			foreach (KeyValuePair<string, float> p in source.floats) floats[p.Key] = p.Value;
-			foreach (KeyValuePair<string, Color> p in source.colors) colors[p.Key] = p.Value;
-		}
-
-		public void SetFloat(string name, float value) { floats[name] = value; }
-		public void SetColor(string name, Color value) { colors[name] = value; }
+		/// <summary>Nothing reads a material's properties back here, so they are not kept.</summary>
+		public void SetFloat(string name, float value) { }
+		public void SetColor(string name, Color value) { }
 	}
 
 	public class Renderer : Component
@@ -51,7 +42,7 @@ namespace UnityEngine
 				if (instances == null || instances.Length != sharedMaterials.Length)
 				{
 					instances = new Material[sharedMaterials.Length];
-					for (int i = 0; i < instances.Length; i++) instances[i] = sharedMaterials[i] == null ? null : new Material(sharedMaterials[i]);
+					for (int i = 0; i < instances.Length; i++) instances[i] = sharedMaterials[i] == null ? null : new Material(sharedMaterials[i].name);
 				}
 				return instances;
 			}
