@@ -75,6 +75,17 @@ namespace UnityEngine
 		public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
 		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
 
+		/// <summary>
+		/// Stand-in API for the controller: a trigger stays set until the transition that reads it
+		/// here takes it.
+		/// </summary>
+		public bool TakeTrigger(string name)
+		{
+			if (!GetBool(name)) return false;
+			parameters[name] = false;
+			return true;
+		}
+
 		public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
 
 		/// <summary>
