@@ -63,7 +63,7 @@ public class FacingControl : MonoBehaviour
 	{
 		// Reads facing back from the transform; MatchFacing leaves -90 as 270 in eulerAngles, so
 		// left maps to 270.
-		if(transform.eulerAngles.y < 180)
+		if(transform.eulerAngles.y > 180)
 		{
 			currentFacing = kFacingLeft;
 		}
