@@ -146,6 +146,7 @@ namespace Example
 			GameObject projectile = Projectile(name + "Projectile");
 			GameObject lightning = Lightning(name + "Lightning");
 			GameObject impact = Effect("ImpactFx", 0.3f), shieldImpact = Effect("ShieldImpactFx", 0.3f);
+			GameObject feetDust = Effect("FeetDustFx", 0.5f), jumpDust = Effect("JumpDustFx", 0.5f), fallDust = Effect("FallDustFx", 0.5f);
 			return Engine.BuildAsset(() =>
 			{
 				GameObject root = new GameObject(name);
@@ -224,10 +225,13 @@ namespace Example
 				avc.myWeapTrails = new[] { trail };
 				avc.supportTrails = new PigeonCoopToolkit.Effects.Trails.TrailRenderer_Base[0];
 				avc.myParticleSystems = new[] { castFx };
-				avc.characterAudio = new[] { sound };
-				avc.charSFX_footsteps = new[] { sound };
-				avc.fx_Dust_Jump = avc.fx_Dust_Feet = avc.fx_Dust_Fall = avc.fx_Flare_Smash = Effect("DustFx", 0.5f);
-				avc.fxLocation_Feet = ps.rawPos_spawn;
+				// The jump's, the attacks' and the specials' clips.
+				avc.characterAudio = new[] { new AudioClip(name + "_jump"), new AudioClip(name + "_attack"), new AudioClip(name + "_special") };
+				avc.charSFX_footsteps = new[] { new AudioClip("Footstep") };
+				avc.fx_Dust_Feet = feetDust;
+				avc.fx_Dust_Jump = jumpDust;
+				avc.fx_Dust_Fall = fallDust;
+				avc.fxLocation_Feet = Child("Feet", avatar, Vector3.zero).transform;
 				avc.handItem = Child("HandItem", avatar, new Vector3(0.3f, 1.1f, 0.3f));
 
 				actions.pScript = ps;
@@ -237,6 +241,11 @@ namespace Example
 				cs_charActions airAttack = Action("AirAttack", 6f, 10f, 0.2f, new Vector2(0f, 1.4f));
 				airAttack.infoIsAirAttack = true;
 				airAttack.infoIsGroundAttack = false;
+				// Played from a flick and from a counter, never picked on their own.
+				cs_charActions smash = Action("SmashAttack", 10f, 15f, 0.5f, new Vector2(0f, 1.4f));
+				smash.info_ignore = true;
+				cs_charActions counterAttack = Action("CounterAttack", 10f, 15f, 0.5f, new Vector2(0f, 1.4f));
+				counterAttack.info_ignore = true;
 				cs_charActions shot = Action("Projectile", 6f, 5f, 0.3f, new Vector2(2f, 8f));
 				shot.info_isSpecial = true;
 				shot.infoIsAirAttack = true;
@@ -252,7 +261,7 @@ namespace Example
 				counter.info_isSpecial = true;
 				counter.isCounter = true;
 				counter.info_directionInput = new Vector2(0f, -1f);
-				actions.allActions = new List<cs_charActions> { attack, airAttack, shot, bolt, counter };
+				actions.allActions = new List<cs_charActions> { attack, airAttack, shot, bolt, counter, smash, counterAttack };
 				return root;
 			});
 		}
@@ -270,6 +279,8 @@ namespace Example
 				Child("Blade", go, Vector3.zero).AddComponent<BRALAZO_Rotator>();
 				hit.SingleHit = true;
 				hit.DestroyOnImpact = true;
+				// A throw that hits nothing comes back to the thrower's hand.
+				hit.DoOwnerCatchAnim = true;
 				hit.initialForce = new Vector3(0f, 0f, 14f);
 				hit.Lifetime = 1.2f;
 				hit.fx_Impact = impact;

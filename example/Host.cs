@@ -15,7 +15,8 @@ namespace Example
 	public static class Host
 	{
 		static readonly List<KeyValuePair<Object, Func<string>>> watched = new List<KeyValuePair<Object, Func<string>>>();
-		static readonly string[] effects = { "SpawnFx(Clone)", "ExplodeFx(Clone)", "ShieldBreakFx(Clone)" };
+		static readonly string[] effects = { "SpawnFx(Clone)", "ExplodeFx(Clone)", "ShieldBreakFx(Clone)", "FeetDustFx(Clone)", "JumpDustFx(Clone)", "FallDustFx(Clone)" };
+		static readonly string[] sounds = { "Footstep" };
 		static readonly HashSet<GameObject> seenEffects = new HashSet<GameObject>(ReferenceEqualityComparer.Instance);
 		static readonly List<Transform> watchedPanels = new List<Transform>();
 		static readonly Dictionary<Transform, Vector3> lastPlaces = new Dictionary<Transform, Vector3>();
@@ -222,6 +223,12 @@ namespace Example
 				if (System.Array.IndexOf(effects, go.name) >= 0 && seenEffects.Add(go)) Print("* " + go.name.Replace("(Clone)", "") + " at " + go.transform.position);
 			}
 			seenEffects.RemoveWhere(go => go == null);
+			// Each one-shot sound is heard once.
+			foreach (AudioSource source in Object.FindObjectsOfType<AudioSource>())
+			{
+				if (source.lastOneShot != null && System.Array.IndexOf(sounds, source.lastOneShot.name) >= 0) Print("* " + source.lastOneShot.name + " at " + source.transform.position);
+				source.lastOneShot = null;
+			}
 			watchedPanels.RemoveAll(p => p == null);
 			foreach (Transform panel in watchedPanels)
 			{
