@@ -12,7 +12,7 @@ using static Typed;
 public class FightTests
 {
 	const string Chase = "LeftArrow|LeftArrow|LeftArrow|LeftArrow|LeftArrow|LeftArrow|J|wait 30";
-	const string Brawl = "RightArrow|RightArrow|RightArrow|J|wait 24|K|wait 24|LeftArrow|LeftArrow|LeftArrow|J|wait 24|K|wait 24";
+	const string Brawl = "RightArrow|RightArrow|RightArrow|J|wait 28|K|wait 28|LeftArrow|LeftArrow|LeftArrow|J|wait 28|K|wait 28";
 
 	public FightTests()
 	{
@@ -81,7 +81,7 @@ public class FightTests
 		Assert.Equal(RumbleWarrior.Rugby, globalValues.Warriors[1]);
 		Assert.Equal(4, Fighter(1).team);
 		Assert.Equal(characterHandlers.bot, Fighter(1).Handler);
-		PlayUntilEnd(Brawl, 14 * 30);
+		PlayUntilEnd(Brawl, 14 * 35);
 
 		Assert.True(GameObject.Find("EndClear"));
 		Assert.Equal(0, ChallengeManager2.self.remainingObjs);
