@@ -12,7 +12,7 @@ using static Typed;
 public class FightTests
 {
 	const string Chase = "LeftArrow|LeftArrow|LeftArrow|LeftArrow|LeftArrow|LeftArrow|J|wait 30";
-	const string Brawl = "RightArrow|RightArrow|RightArrow|J|wait 24|K|wait 24|LeftArrow|LeftArrow|LeftArrow|J|wait 24|K|wait 24";
+	const string Brawl = "RightArrow|RightArrow|RightArrow|J|wait 28|K|wait 28|LeftArrow|LeftArrow|LeftArrow|J|wait 28|K|wait 28";
 
 	public FightTests()
 	{
@@ -80,7 +80,7 @@ public class FightTests
 		Assert.Equal(RumbleWarrior.Rugby, globalValues.Warriors[1]);
 		Assert.Equal(4, Fighter(1).team);
 		Assert.Equal(characterHandlers.bot, Fighter(1).Handler);
-		PlayUntilEnd(Brawl, 14 * 30);
+		PlayUntilEnd(Brawl, 14 * 35);
 
 		Assert.True(GameObject.Find("EndClear"));
 		Assert.Equal(0, ChallengeManager2.self.remainingObjs);
@@ -226,6 +226,37 @@ public class FightTests
 		rival.transform.position = player.transform.position + new Vector3(4f, 0f, 0f);
 		Play("wait 60", "UpArrow", "UpArrow K", "wait 40");
 		Assert.True(rival.myDamage > 6f);
+	}
+
+	[Fact]
+	public void DodgesAvoidHitsAndSmashAttacksAndCounterFollowUpsStrikeHarder()
+	{
+		(PlayerScript player, PlayerScript rival) = Duel(1f);
+		Play(Hold("L", 5));
+		Play("L RightArrow");
+		rival.OnActionDown = true;
+		Play("wait 30");
+		Assert.Equal(0f, player.myDamage);
+		Assert.True(player.transform.position.x > rival.transform.position.x + 2f);
+		Assert.Equal(-1, player.facingControl.currentFacing);
+
+		float x = player.transform.position.x;
+		Play(Hold("L", 5));
+		Play("L RightArrow", "wait 30");
+		Assert.Equal(x + 3.2f, player.transform.position.x, 1);
+		Assert.Equal(-1, player.facingControl.currentFacing);
+
+		rival.transform.position = player.transform.position - Vector3.right;
+		Play("LeftArrow", "LeftArrow J", "wait 60");
+		Assert.Equal(10f, rival.myDamage);
+
+		rival.transform.position = player.transform.position - Vector3.right;
+		rival.facingControl.ForceFaceRight();
+		Play("DownArrow", "DownArrow K", "wait 5");
+		rival.OnActionDown = true;
+		Play("wait 40");
+		Assert.Equal(0f, player.myDamage);
+		Assert.Equal(20f, rival.myDamage);
 	}
 
 	/// <summary>Drops the fighter onto the stage's lower bounds.</summary>

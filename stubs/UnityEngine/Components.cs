@@ -111,11 +111,12 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float pitch = 1f;
+		[NonSerialized] public AudioClip lastOneShot;
 		[NonSerialized] bool playing;
 
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = clip != null; }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
 	}
 
 	public class Sprite : Object
