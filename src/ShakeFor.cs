@@ -44,6 +44,7 @@ public class ShakeFor : MonoBehaviour
 			Perc -= Time.deltaTime;
 			yield return null;
 		}
+		ResetToBeginning();
 		if (loop)
 		{
 			StartCoroutine(Shake());

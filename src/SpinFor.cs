@@ -31,7 +31,7 @@ public class SpinFor : MonoBehaviour
 	private IEnumerator Spin()
 	{
 		float Perc = 0f;
-		while (Perc < Duration || loop)
+		while (Perc < 1f || loop)
 		{
 			float timeSinceStarted = Time.time - _lerpStartTime;
 			// Perc is elapsed time as a fraction of Duration, measured from OnEnable rather than

@@ -87,6 +87,25 @@ public class EngineTests
 	}
 
 	[Fact]
+	public void SpinAndShakeEndAfterTheirDurationWithTheShakeAtRest()
+	{
+		SpinFor spin = new GameObject("spin").AddComponent<SpinFor>();
+		spin.Duration = 2f;
+		GameObject shaken = new GameObject("shaken");
+		shaken.transform.localPosition = new Vector3(1f, 2f, 3f);
+		ShakeFor shake = shaken.AddComponent<ShakeFor>();
+		shake.Duration = 0.5f;
+		shake.disableAfter = true;
+
+		Engine.Frames(40);
+		Assert.False(shake.enabled);
+		Assert.Equal(new Vector3(1f, 2f, 3f), shaken.transform.localPosition);
+		Assert.True(spin.enabled);
+		Engine.Frames(90);
+		Assert.False(spin.enabled);
+	}
+
+	[Fact]
 	public void WeaponStartedByTheAvatarHitsATargetUntilItIsDestroyed()
 	{
 		Assets.Build();
