@@ -80,9 +80,9 @@ public class SurvivalChallengeManager : ChallengeManager2
                         spawnWrapper(spawnCharID);
                     }
 
-                    // Waits while extra lives remain (a count of 0 still waits) or warriors are
-                    // still active; seedAdditionalLives must be changed elsewhere for this to end.
-                    while (seedAdditionalLives[wave] >= 0 || ArenaManager.self.warriorsActive.Count > 0)
+                    // Waits while extra lives remain or warriors are still active, so an empty
+                    // wave ends as soon as the arena is clear.
+                    while (seedAdditionalLives[wave] > 0 || ArenaManager.self.warriorsActive.Count > 0)
                     {
                         yield return null;
                     }

@@ -282,5 +282,11 @@ public class FightTests
 		Assert.Equal(-1, survival.seedAdditionalLives[0]);
 		Assert.Equal(1, ChallengeManager2.self.wave);
 		Assert.Equal(new[] { 3 }, ArenaManager.self.warriorsActive);
+
+		ChallengeManager2.self.wave = 24;
+		RingOut(3);
+		Play("wait 10");
+		Assert.Equal(SurvivalChallengeManager.seedWaves, ChallengeManager2.self.wave);
+		Assert.Equal(3, ArenaManager.self.warriorsActive.Count);
 	}
 }
