@@ -98,7 +98,7 @@ public class lightningHitBox : MonoBehaviour {
             }
             else if(hBox.pScript.myAnimator.GetCurrentAnimatorStateInfo(0).IsName("block"))
             {
-                hBox.pScript.OnBlockSuccessful(pScript, pScript.currentAction);
+                hBox.pScript.OnBlockSuccessful(pScript, ActionData);
                 Instantiate(fx_shieldImpact, col.bounds.center, Quaternion.identity);
             }
             else

@@ -62,7 +62,7 @@ public class projectileHitBox : MonoBehaviour
 
     IEnumerator customUpdate()
     {
-        Debug.LogWarning("[Projectile] Init behavior. Source current Action: " + pScript.currentAction.name);
+        Debug.LogWarning("[Projectile] Init behavior. Source current Action: " + (pScript.currentAction != null ? pScript.currentAction.name : "none"));
 
         // The lifetime restarts on every init, so a countered projectile gets a full new lifetime.
         float endTime = Time.time + Lifetime;
@@ -183,12 +183,16 @@ public class projectileHitBox : MonoBehaviour
                     }
 
                     // Stops the old lifetime loop so it cannot destroy the projectile or call the
-                    // old owner's return.
+                    // old owner's return. The projectile keeps its hit data and may hit again.
                     StopAllCoroutines();
                     GetComponent<Rigidbody>().velocity = Vector3.zero;
+                    cs_charActions reflectedAction = ActionData;
                     init(hBox.pScript);
+                    ActionData = reflectedAction;
+                    CollisionFrameDelay = 0.0f;
                     hBox.pScript.facingControl.FaceTowards(transform.position);
                     hBox.pScript.OnCounterSuccessful();
+                    return;
 
                 }
                 else if (hBox.pScript.IsBlocking())
@@ -208,7 +212,7 @@ public class projectileHitBox : MonoBehaviour
                     }
                     else
                     {
-                        hBox.pScript.OnBlockSuccessful(pScript, pScript.currentAction);
+                        hBox.pScript.OnBlockSuccessful(pScript, ActionData);
                         Instantiate(fx_shieldImpact, col.bounds.center, Quaternion.identity);
                     }
                 }
@@ -219,8 +223,8 @@ public class projectileHitBox : MonoBehaviour
                 }
             }
 
-            // Runs after every hit path, including a counter reflection. The early returns
-            // (counter data, ground or wall, same team) skip it.
+            // Runs after every hit path. The early returns (counter data, ground or wall, same
+            // team, a counter reflection) skip it.
             if (DestroyOnImpact == true)
             {
                 Destroy(gameObject);

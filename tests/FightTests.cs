@@ -210,7 +210,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void ProjectilesHitACounterTurnsOneAwayAndLightningStrikes()
+	public void ProjectilesHitACounterTurnsOneBackAndLightningStrikes()
 	{
 		(PlayerScript player, PlayerScript rival) = Duel(4f);
 		Play("RightArrow", "wait 10", "K", "wait 40");
@@ -218,10 +218,16 @@ public class FightTests
 
 		Play("wait 60", "K", "wait 8");
 		rival.myAvatarController.SetAction("Counter");
-		Play("wait 30");
+		Play("wait 40");
 		Assert.Equal(6f, rival.myDamage, 3);
-		Assert.Equal(0f, player.myDamage, 3);
+		Assert.True(player.myDamage > 0f);
 		Assert.False(GameObject.Find("SpartacusProjectile(Clone)"));
+
+		player.currentAction = null;
+		GameObject thrown = (GameObject)Object.Instantiate(player.actionScript.allActions[2].Projectile, new Vector3(0f, 20f, 0f), Quaternion.identity);
+		thrown.GetComponent<projectileHitBox>().init(player);
+		Play("wait 80");
+		Assert.True(thrown == null);
 
 		rival.transform.position = player.transform.position + new Vector3(4f, 0f, 0f);
 		Play("wait 60", "UpArrow", "UpArrow K", "wait 40");
