@@ -1203,7 +1203,7 @@ public class AI_Handler : MonoBehaviour
 				continue;
 
 			// don't select specials if they "info_checkForEdge" is true, and the area the special will touch is off the map
-			if(pScript.actionScript.allActions[i].info_checkForEdge && !IsOnMap(transform.position + new Vector3(pScript.actionScript.allActions[i].aiAtkRangeHorizontal.y, 0f, 0f)))
+			if(pScript.actionScript.allActions[i].info_checkForEdge && !IsOnMap(transform.TransformPoint(new Vector3(0f, 0f, pScript.actionScript.allActions[i].aiAtkRangeHorizontal.y))))
 				continue;
 
 			// different spam timer per action

@@ -119,9 +119,9 @@ public class PlayerScript : playerHeader {
         if (!isGrounded && myAvatarController.AirControlEnabled && Time.time > groundCheckDelay) {
             Vector3 targetAirVelocity = new Vector3(InputVector.x * airControlSpeed, 0, 0);
 
-            // Any horizontal speed above 15, in either direction, is replaced by +15 to the right.
+            // Any horizontal speed above 15, in either direction, is held at 15 that way.
             if (Mathf.Abs(c_rigidBody.velocity.x) > 15f) {
-                targetAirVelocity.x = 15f;
+                targetAirVelocity.x = Mathf.Sign(c_rigidBody.velocity.x) * 15f;
             }
              
             targetAirVelocity.y = c_rigidBody.velocity.y;

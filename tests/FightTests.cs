@@ -192,7 +192,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void BotsTargetOnlyFightersOfAnotherTeam()
+	public void BotsTargetOnlyFightersOfAnotherTeamAndKeepSpecialsOnTheStage()
 	{
 		Launch(3);
 		FieldInfo target = typeof(AI_Handler).GetField("currentTarget", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -207,6 +207,15 @@ public class FightTests
 		}
 		Assert.Equal(new[] { 2 }, allyTargets);
 		Assert.Equal(new[] { 0, 1 }, rivalTargets.OrderBy(id => id));
+
+		// Near the left edge and facing it, every special would carry the bot off the stage.
+		Fighter(2).transform.position = new Vector3(-6.5f, 0f, 0f);
+		Fighter(2).facingControl.ForceFaceLeft();
+		Fighter(0).transform.position = new Vector3(-9f, 0f, 0f);
+		target.SetValue(rival, Fighter(0));
+		foreach (cs_charActions action in Fighter(2).actionScript.allActions) action.info_checkForEdge = true;
+		MethodInfo special = typeof(AI_Handler).GetMethod("SpecialAttack", BindingFlags.NonPublic | BindingFlags.Instance);
+		Assert.False((bool)special.Invoke(rival, null));
 	}
 
 	[Fact]
@@ -263,6 +272,12 @@ public class FightTests
 		Play("wait 40");
 		Assert.Equal(0f, player.myDamage);
 		Assert.Equal(20f, rival.myDamage);
+
+		Play("I", "wait 5");
+		Rigidbody body = player.GetComponent<Rigidbody>();
+		body.velocity = new Vector3(-20f, body.velocity.y, 0f);
+		Play("wait 2");
+		Assert.Equal(-15f, body.velocity.x);
 	}
 
 	/// <summary>Drops the fighter onto the stage's lower bounds.</summary>
