@@ -13,6 +13,7 @@ public class mergeSubmeshes : MonoBehaviour
         for (int i = 0; i < smr.Length; i++)
         {
             combine[i].mesh = smr[i].sharedMesh;
+            combine[i].transform = transform.worldToLocalMatrix * smr[i].transform.localToWorldMatrix;
         }
 
         // Add combined mesh on children

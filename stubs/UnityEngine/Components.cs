@@ -58,6 +58,7 @@ namespace UnityEngine
 	public struct CombineInstance
 	{
 		public Mesh mesh;
+		public Matrix4x4 transform;
 	}
 
 	public class SkinnedMeshRenderer : Renderer

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's math types (Vector2, Vector3, Quaternion, Color, Mathf, Random,
-// Bounds, Ray, AnimationCurve): only the members the game's scripts and the host call.
+// Matrix4x4, Bounds, Ray, AnimationCurve): only the members the game's scripts and the host call.
 using System;
 
 namespace UnityEngine
@@ -286,6 +286,28 @@ namespace UnityEngine
 					if (v.sqrMagnitude <= 1f) return v;
 				}
 			}
+		}
+	}
+
+	/// <summary>
+	/// An affine transform: the images of the three axes and of the origin.
+	/// </summary>
+	public struct Matrix4x4
+	{
+		Vector3 x, y, z, t;
+
+		/// <summary>The matrix of an affine point mapping, read off where it sends the origin and the axes.</summary>
+		internal static Matrix4x4 Of(Func<Vector3, Vector3> map)
+		{
+			Vector3 t = map(Vector3.zero);
+			return new Matrix4x4 { x = map(Vector3.right) - t, y = map(Vector3.up) - t, z = map(Vector3.forward) - t, t = t };
+		}
+
+		internal Vector3 MultiplyPoint(Vector3 p) { return x * p.x + y * p.y + z * p.z + t; }
+
+		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
+		{
+			return Of(p => a.MultiplyPoint(b.MultiplyPoint(p)));
 		}
 	}
 

@@ -292,6 +292,9 @@ namespace UnityEngine
 			return m_Parent == null ? p : m_Parent.TransformPoint(p);
 		}
 
+		public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.Of(TransformPoint); } }
+		public Matrix4x4 worldToLocalMatrix { get { return Matrix4x4.Of(InverseTransformPoint); } }
+
 		public Vector3 InverseTransformPoint(Vector3 position)
 		{
 			Vector3 p = m_Parent == null ? position : m_Parent.InverseTransformPoint(position);
