@@ -52,6 +52,6 @@ public class ActionButtonController : MonoBehaviour {
 	{
 		// Eases the size toward currSize each frame, toward touchSize while pressed.
 		bttnTransfer.sizeDelta = Vector2.Lerp (bttnTransfer.sizeDelta, currSize, 
-			Time.fixedDeltaTime * transitionSpeed);
+			Time.deltaTime * transitionSpeed);
 	}
 }

@@ -55,9 +55,8 @@ public class DroneChallengeManager : ChallengeManager2
 					{
 						tmpSpawnsList = new List<GameObject>(spawnsList);
 					}
-					// The upper bound is exclusive for ints, so the last point in the list is
-					// never chosen.
-					randomItemID = Random.Range(0, tmpSpawnsList.Count - 1);
+					// The upper bound is exclusive for ints, so any point in the list may be chosen.
+					randomItemID = Random.Range(0, tmpSpawnsList.Count);
 					// Spawn points within 5 units of the player are skipped and retried 0.05 s
 					// later.
 					if (Vector3.Distance(ArenaManager.self.legendObjects[0].transform.position, tmpSpawnsList[randomItemID].transform.position) > 5f)

@@ -79,7 +79,7 @@ public class JoystickDigitalController : MonoBehaviour {
 	void Update()
 	{
 		bttnTransfer.sizeDelta = Vector2.Lerp (bttnTransfer.sizeDelta, currSize, 
-		                                       Time.fixedDeltaTime * transitionSpeed);
+		                                       Time.deltaTime * transitionSpeed);
 		
 		if (Input.touchCount > 0)
 		{

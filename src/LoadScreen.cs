@@ -16,7 +16,7 @@ public class LoadScreen : MonoBehaviour
 
 	public static void Show()
 	{
-		// Only one overlay is created; calls while it exists do nothing.
+		// Only one overlay is created; calls while it is shown do nothing.
 		if (currentScreen == null){
 			currentScreen = GameObject.Instantiate (LoadScreenPrefab, new Vector3 (0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
 			currentScreen.GetComponent<LoadScreenObject> ().Show ();
@@ -30,6 +30,7 @@ public class LoadScreen : MonoBehaviour
 	{
 		if (currentScreen != null){
 			currentScreen.GetComponent<LoadScreenObject> ().Hide ();
+			currentScreen = null;
 		}
 	}
 }

@@ -100,10 +100,9 @@ public class PlayerScript : playerHeader {
             c_rigidBody.MovePosition(temp);
         }
 
-        // The outer test already requires a non-zero input, so the else branch always runs with
-        // input zero. Its reversal test is then always false, and the value eases back to zero at
-        // 0.5 per second.
-        if (inputVelocity.x != 0f) {
+        // Input against the current direction snaps to it (doubled) at once; no input eases back
+        // to zero at 0.5 per second.
+        if (inputVelocity.x != 0f && inputVelocity.x * smoothedInputVelocity >= 0f) {
             smoothedInputVelocity = Mathf.MoveTowards(smoothedInputVelocity, inputVelocity.x, Time.deltaTime * 2.5f);
         } else {
             if (inputVelocity.x > 0f && smoothedInputVelocity < 0f || inputVelocity.x < 0f && smoothedInputVelocity > 0f) {
