@@ -216,6 +216,10 @@ public class PlayerScript : playerHeader {
 
                                 if (!isGrounded) {
                                     smoothedInputVelocity = 0f;
+                                    // A ledge touched on the way down but not held is let go.
+                                    if (currentGrabPoint != null && !isHoldingEdge) {
+                                        StartCoroutine(OnEdgeRelease(false));
+                                    }
                                 }
                                 inAirTime = 0;
                                 canAirJump = true;
@@ -381,6 +385,9 @@ public class PlayerScript : playerHeader {
         currentAction = null;           //reset any active action/coroutine
 
         SpawnComplete = false;
+        if (currentGrabPoint != null) {
+            currentGrabPoint.GetComponent<Collider>().enabled = true;
+        }
         currentGrabPoint = null;
         resetKOValues();
         resetAllowedActions();
