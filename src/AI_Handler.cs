@@ -253,7 +253,7 @@ public class AI_Handler : MonoBehaviour
 					{
 						logAI("recover by up special");
 						inputDelay = Time.time + acquireTargetPause;
-						pScript.myAnimator.SetBool("SpecialDown", true);
+						pScript.OnSpecialDown = true;
 						// Leaves the off-map loop so the special plays out; inputDelay keeps Stop
 						// and the run helpers from overwriting input for 0.1 seconds.
 						break;

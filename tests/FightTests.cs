@@ -197,7 +197,7 @@ public class FightTests
 	}
 
 	[Fact]
-	public void BotsTargetOnlyFightersOfAnotherTeamAndKeepSpecialsOnTheStage()
+	public void BotsTargetOnlyFightersOfAnotherTeamAndKeepToTheStage()
 	{
 		Launch(3);
 		FieldInfo target = typeof(AI_Handler).GetField("currentTarget", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -221,6 +221,14 @@ public class FightTests
 		foreach (cs_charActions action in Fighter(2).actionScript.allActions) action.info_checkForEdge = true;
 		MethodInfo special = typeof(AI_Handler).GetMethod("SpecialAttack", BindingFlags.NonPublic | BindingFlags.Instance);
 		Assert.False((bool)special.Invoke(rival, null));
+
+		// Off the stage with the air jump spent, a falling bot recovers with its up special.
+		PlayerScript falling = Fighter(1);
+		falling.transform.position = new Vector3(-11f, 2f, 0f);
+		falling.canAirJump = false;
+		falling.myAnimator.Play("Falling");
+		Play("wait 10");
+		Assert.True(falling.isCurAniName("Lightning"));
 	}
 
 	[Fact]
