@@ -109,10 +109,12 @@ public class FightTests
 		Assert.Null(globalValues.matchCharacters[1]);
 		string walkOff = string.Join("|", Enumerable.Repeat("LeftArrow", 70)), letGo = string.Join("|", Enumerable.Repeat("", 40));
 		// Jumping back before the ledge is held leaves it to be grabbed later.
-		PlayUntilEnd(string.Join("|", Enumerable.Repeat("LeftArrow", 90)) + "|I RightArrow|" + string.Join("|", Enumerable.Repeat("RightArrow", 60)), 151);
+		Play(Hold("LeftArrow", 90));
+		Play("I RightArrow");
+		Play(Hold("RightArrow", 60));
 		Assert.True(Fighter(0).isGrounded);
 		Assert.True(GameObject.Find("EdgeLeft").GetComponent<Collider>().enabled);
-		PlayUntilEnd(string.Join("|", Enumerable.Repeat("LeftArrow", 30)), 30);
+		Play(Hold("LeftArrow", 30));
 		PlayUntilEnd(walkOff + "|" + letGo, 110);
 		Assert.True(Fighter(0).isHoldingEdge);
 		PlayUntilEnd(string.Join("|", Enumerable.Repeat("UpArrow", 30)) + "|" + letGo, 70);
