@@ -65,8 +65,7 @@ public class ChallengeManager2 : MonoBehaviour
 
 	public void Start()
 	{
-		GameObject gameObject = GameObject.Find("StopwatchController");
-		stopwatch = gameObject.GetComponent<StopwatchController>();
+		stopwatch = GameObject.Find("StopwatchController").GetComponent<StopwatchController>();
 		SpawnCharacters();
 		initHUD();
 		StartCoroutine(updatHUD());
@@ -77,15 +76,15 @@ public class ChallengeManager2 : MonoBehaviour
 	{
 		// Every global fighter table is sized to 37 slots; slots beyond the challenge's own list
 		// are marked None with 0 lives.
-		int num = 37;
-		globalValues.Warriors = new RumbleWarrior[num];
-		globalValues.WarriorTypes = new characterHandlers[num];
-		globalValues.WarriorLives = new int[num];
-		globalValues.WarriorDifficulties = new float[num];
-		globalValues.WarriorTeams = new int[num];
-		globalValues.WarriorTextures = new int[num];
-		globalValues.matchCharacters = new GameObject[num];
-		globalValues.damagePercentage = new float[num];
+		int slots = 37;
+		globalValues.Warriors = new RumbleWarrior[slots];
+		globalValues.WarriorTypes = new characterHandlers[slots];
+		globalValues.WarriorLives = new int[slots];
+		globalValues.WarriorDifficulties = new float[slots];
+		globalValues.WarriorTeams = new int[slots];
+		globalValues.WarriorTextures = new int[slots];
+		globalValues.matchCharacters = new GameObject[slots];
+		globalValues.damagePercentage = new float[slots];
 		globalValues.spawnRate = msChallenge.currentSettings.spawnRate;
 		for (int i = 0; i < globalValues.Warriors.Length; i++)
 		{
@@ -175,14 +174,14 @@ public class ChallengeManager2 : MonoBehaviour
 		SendMatchEnd(stars);
 		if (victory)
 		{
-			int @int = PlayerPrefs.GetInt("challenge_stars_" + msChallenge.currentSettings.ID, 0);
-			int num = msChallenge.self.getNextChallengeID();
-			int int2 = PlayerPrefs.GetInt("challenge_stars_" + num, 0);
+			int currentStars = PlayerPrefs.GetInt("challenge_stars_" + msChallenge.currentSettings.ID, 0);
+			int nextChallengeID = msChallenge.self.getNextChallengeID();
+			int nextStars = PlayerPrefs.GetInt("challenge_stars_" + nextChallengeID, 0);
 			// A new unlock is announced only when neither this challenge nor the next had any
 			// stars before, i.e. the first win; -1 means there is no next challenge.
-			if (@int <= 0 && num != -1 && int2 <= 0)
+			if (currentStars <= 0 && nextChallengeID != -1 && nextStars <= 0)
 			{
-				globalValues.newUnlockedChallengeID = num;
+				globalValues.newUnlockedChallengeID = nextChallengeID;
 			}
 		}
 		// Stars are only ever raised, so a worse run never lowers the stored rating.
@@ -260,7 +259,6 @@ public class ChallengeManager2 : MonoBehaviour
 			return;
 		}
 		// Only winning runs reach the leaderboard.
-		long myScore = GetRemoteScore();
 		if (PlayGamesPlatform.Instance.IsAuthenticated())
 		{
 			Social.ReportScore(GetRemoteScore(), msChallenge.currentSettings.AndroidID, delegate(bool success)
@@ -442,10 +440,9 @@ public class ChallengeManager2 : MonoBehaviour
 	{
 		// Broadcasts OnMatchEnd to every active object in the scene; objects without the handler
 		// are ignored.
-		GameObject[] array = Object.FindObjectsOfType<GameObject>();
-		foreach (GameObject gameObject in array)
+		foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
 		{
-			gameObject.SendMessage("OnMatchEnd", stars, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnMatchEnd", stars, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

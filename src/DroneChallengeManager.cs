@@ -24,8 +24,7 @@ public class DroneChallengeManager : ChallengeManager2
 	{
 		base.Start();
 		spawns = GameObject.FindGameObjectsWithTag("RespawnDrone");
-		GameObject[] array = spawns;
-		foreach (GameObject item in array)
+		foreach (GameObject item in spawns)
 		{
 			spawnsList.Add(item);
 		}
@@ -70,7 +69,7 @@ public class DroneChallengeManager : ChallengeManager2
 					yield return new WaitForSeconds(0.05f);
 				}
 				spawnFound = false;
-				GameObject drone = Object.Instantiate(position: tmpSpawnsList[randomItemID].transform.position, original: msChallenge.currentSettings.spawnObject, rotation: Quaternion.identity) as GameObject;
+				GameObject drone = Object.Instantiate(msChallenge.currentSettings.spawnObject, tmpSpawnsList[randomItemID].transform.position, Quaternion.identity) as GameObject;
 				tmpSpawnsList.RemoveAt(randomItemID);
 				droneDamageList.Add(drone.GetComponent<DamageableObject>());
 				droneSpawnsLeft--;

@@ -54,10 +54,10 @@ public class VictoryMenuController : MonoBehaviour
 		}
 	}
 
-	public void showSurvivalPopup(int a, float time, int destroyedObjs)
+	public void showSurvivalPopup(int score, float time, int destroyedObjs)
 	{
 		survivalPopup.SetActive(true);
-		survivalScoreText.text = a.ToString();
+		survivalScoreText.text = score.ToString();
 		survivalTimeText.text = ChallengeManager2.self.getStringTime(time);
 	}
 
