@@ -584,9 +584,9 @@ public class PlayerScript : playerHeader {
             // The flinch push scales past power 20. Example: power 36 gives 3 + 16 / 8 = 5 times
             // flinchForce.
             if (kbsPower > 20) {
-                addForce = (Vector3)(flinchForce * (3 + (kbsPower - 20) / 8));
+                addForce = flinchForce * (3 + (kbsPower - 20) / 8);
             } else {
-                addForce = (Vector3)(flinchForce * 3);
+                addForce = flinchForce * 3;
             }
 
             if (RASettings.LogHurtHitBoxes) {

@@ -37,7 +37,7 @@ public class SpinFor : MonoBehaviour
 			// Perc is elapsed time as a fraction of Duration, measured from OnEnable rather than
 			// from the coroutine start.
 			Perc = timeSinceStarted / Duration;
-			base.transform.localEulerAngles += new Vector3(SpinSpeed.x, SpinSpeed.y, SpinSpeed.z) * Time.deltaTime;
+			base.transform.localEulerAngles += SpinSpeed * Time.deltaTime;
 			yield return null;
 		}
 		base.enabled = false;

@@ -51,7 +51,6 @@ public class StopwatchController : MonoBehaviour {
 	
     public void OnApplicationPause(bool paused) 
     {
-		float up;
     }
     
 	/// <summary>
