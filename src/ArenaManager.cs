@@ -115,9 +115,9 @@ public class ArenaManager : MonoBehaviour
         legendObjects[ID].SetActive(true); //actif
         legendObjects[ID].GetComponent<PlayerScript>().Spawn(); //apparition
         
-        // Only Rugby in challenge type 0 takes a fresh skin on each respawn, drawn from the same
+        // Only Rugby in the Rugby challenge takes a fresh skin on each respawn, drawn from the same
         // pool.
-        if (globalValues.Warriors[ID] == RumbleWarrior.Rugby && (int)msChallenge.currentSettings.Type == 0)
+        if (globalValues.Warriors[ID] == RumbleWarrior.Rugby && msChallenge.currentSettings.Type == ChallengeType.Rugby)
         {
             setLegendTexture(ID); //mettre son skin
         }
@@ -133,7 +133,7 @@ public class ArenaManager : MonoBehaviour
     {
         PlayerScript ps = legendObjects[ID].GetComponent<PlayerScript>();
         //Si mode challenge et que c'est un bot
-        if ((int)msChallenge.currentSettings.Type == 0 && ps.Handler == characterHandlers.bot)
+        if (msChallenge.currentSettings.Type == ChallengeType.Rugby && ps.Handler == characterHandlers.bot)
         {
             self.warriorsActive.Remove(ID);
             ChallengeManager2.self.remainingObjs--;
@@ -259,7 +259,7 @@ public class ArenaManager : MonoBehaviour
 	public void setLegendTexture(int ID){
 		// Each branch only logs on failure, such as a missing child path or component; the fighter
 		// keeps its current material.
-		if ((int)globalValues.Warriors [ID] == 0) {
+		if (globalValues.Warriors [ID] == RumbleWarrior.Spartacus) {
 			try {
 				SelectMaterial sm = legendObjects [ID].transform.Find ("avatar_holder/Spartacus/Spartacus").GetComponent<SelectMaterial> ();
 				sm.SetMaterial (globalValues.WarriorTextures [ID]);
