@@ -227,9 +227,8 @@ public class PlayerScript : playerHeader {
 
                                 
                                 if (currentAnimation.IsName("Base.KnockOut.KO_Land") || isStunned) {
-                                    // After a KO landing, input stays locked for walkThreshold
-                                    // (0.2 s), reused here as a duration.
-                                    kbsLandDelay = walkThreshold;
+                                    // After a KO landing, input stays locked for 0.2 s.
+                                    kbsLandDelay = 0.2f;
                                 }
                                 StopVerticalMovement();
                             }
@@ -531,7 +530,7 @@ public class PlayerScript : playerHeader {
             hitStun = 0.25f;
             // Animator speed during knockback starts above 1 for strong hits. Example: power 80
             // gives 1 + 30 * 0.03 = 1.9, and SetKbsValues then drags it down until it falls below
-            // walkThreshold.
+            // 0.2.
             kbsSpeed = 1f + (kbsPower - kbsPowerThreshold) * 0.03f;
             kbsSpeedStart = kbsSpeed;
             if (RASettings.LogHurtHitBoxes) {
@@ -1032,7 +1031,7 @@ public class PlayerScript : playerHeader {
         float kbsDrag;
         // Example: kbsSpeedStart 1.9 gives 0.2 - 0.09 * 3.61, which is below zero and is clamped
         // to 0, so drag begins at once.
-        float tmp = walkThreshold - (0.09f * Mathf.Pow(kbsSpeedStart, 2.0f));
+        float tmp = 0.2f - (0.09f * Mathf.Pow(kbsSpeedStart, 2.0f));
 
         if (kbsAngle > 0.8) {
             tmp = tmp / kbsAngleDrag;
@@ -1063,9 +1062,8 @@ public class PlayerScript : playerHeader {
         }
 
         if (inKO) {
-            // Knockback ends when animator speed drops below walkThreshold. walkThreshold is used
-            // here as a speed floor, not as an input value.
-            if (kbsSpeed < walkThreshold) {
+            // Knockback ends when animator speed drops below 0.2.
+            if (kbsSpeed < 0.2f) {
                 resetKOValues();
             } else {
                 if (!kbs_effect.isPlaying) {
