@@ -363,7 +363,7 @@ public class AI_Handler : MonoBehaviour
 							// MoveTowards.
 							goofingOff = Random.Range(1f, 2f);
 							// decide if the bot becomes paranoid (goof time rapidly increases on harder settings)
-							goofTime = Random.Range(ProcessWithDifficulty(atkDistanceMax, 5f), ProcessWithDifficulty(5f, 15f));
+							goofTime = Random.Range(ProcessWithDifficulty(2.5f, 5f), ProcessWithDifficulty(5f, 15f));
 						}
 						else if(goofingOff <= 0f)
 						{
@@ -601,7 +601,7 @@ public class AI_Handler : MonoBehaviour
 
 						// A higher multiplier raises block chances while the bot is in its
 						// after-attack pause.
-						blockMultiplier = atkDistanceMin;
+						blockMultiplier = 1.5f;
 
 						///////////////////////////////////
 						// play attack out if not complete
@@ -1056,7 +1056,7 @@ public class AI_Handler : MonoBehaviour
 	private void ResetAttackTimer()
 	{
 		// At difficulty 0.5 the range is 1.375 to 2.5 seconds before the next attack.
-		ai_atkRate = Random.Range(atkDistanceMax - ProcessWithDifficulty(0f, 2.25f), 4.5f - ProcessWithDifficulty(0f, 4f));
+		ai_atkRate = Random.Range(2.5f - ProcessWithDifficulty(0f, 2.25f), 4.5f - ProcessWithDifficulty(0f, 4f));
 		attackTimer = Time.time + ai_atkRate;
 	}
 
