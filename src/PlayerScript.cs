@@ -484,8 +484,7 @@ public class PlayerScript : playerHeader {
         airStunned = false;
 
         isStunned = true;
-        Vector3 temp = attackingPlayer.transform.position;
-        facingControl.FaceTowards(temp);
+        facingControl.FaceTowards(attackingPlayer.transform.position);
         kbsAngle = attackAction.kbsAngle;
 
         float dmg = attackAction.attackDamage * attackingPlayer.attackMultiplier;
